@@ -1,0 +1,50 @@
+using UnityEngine;
+
+/// <summary>
+/// Moves the tile by vertical Rigidbody2D velocity, reversing it near each waypoint. Only y
+/// movement is applied.
+/// </summary>
+public class FPMovingTileVel : MonoBehaviour {
+	
+	public Transform wayPoint1;
+	public Transform wayPoint2;
+	public Transform movingTile;
+	Rigidbody2D movingTileBody;
+	public float speed = 5.0f;
+	
+	Vector3 point1 = new Vector3 (0.0f, 0.0f, 0.0f);
+	Vector3 point2 = new Vector3 (0.0f, 0.0f, 0.0f);
+	Vector3 targetPoint = new Vector3 (0.0f, 0.0f, 0.0f);
+	
+	// Use this for initialization
+	void Start () {
+		point1 = wayPoint1.position;
+		point2 = wayPoint2.position;
+		targetPoint = point1; 
+		movingTileBody = movingTile.GetComponent<Rigidbody2D>();
+		// The first velocity is +speed on y, which assumes the path moves upward toward wayPoint1.
+		movingTileBody.velocity = new Vector2(0.0f, speed);
+	}
+	
+	void SwapTargetPoint() {
+		if (targetPoint == point1) {
+			targetPoint = point2;
+		} else {
+			targetPoint = point1;
+		}
+		// Flipping the sign reverses direction, so speed alternates between positive and negative.
+		speed = -speed;
+	}
+	
+	void FixedUpdate() {
+		float distance = Vector3.Distance (movingTile.position, targetPoint);
+		float step = speed * Time.deltaTime / distance;
+		
+		// Reversal triggers only within 0.05 units; at a speed of 5 and 50 FPS one step is 0.1, so
+		// the tile can pass the point without reversing.
+		if(distance < 0.05f) {
+			SwapTargetPoint();
+			movingTileBody.velocity = new Vector2(0.0f, speed);
+		}	
+	}
+}
