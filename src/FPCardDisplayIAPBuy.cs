@@ -80,7 +80,7 @@ public class FPCardDisplayIAPBuy : FPCardDisplay
 	
 	void OnIAPDone(FPIAP.FPIAPResult result)
 	{
-		if(result == FPIAP.FPIAPResult.Success)
+		if(result == FPIAP.FPIAPResult.success)
 		{
 			buyStatus = BuyStatus.success;
 			Analytics.gua.sendEventHit("IAP", "Buy_Success", null, -1);

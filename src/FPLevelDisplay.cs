@@ -17,7 +17,7 @@ public class FPLevelDisplay:MonoBehaviour
 	void Start ()
 	{
 		levelData = FPSceneManager.GetLevelDataByIndex (levelIndex);
-		if (shouldUnlock && levelData.status == FPLevelData.Status.Locked) {
+		if (shouldUnlock && levelData.status == FPLevelData.FPStageStatus.Locked) {
 			levelData.Unlock ();
 			isReady = false;
 		}
@@ -33,7 +33,7 @@ public class FPLevelDisplay:MonoBehaviour
 
 	void UpdateDisplay ()
 	{
-		if (levelData.status == FPLevelData.Status.Locked) {
+		if (levelData.status == FPLevelData.FPStageStatus.Locked) {
 			UpdateDisplayLocked ();
 		} else {
 			UpdateDisplayUnlocked ();

@@ -166,8 +166,8 @@ public class FPPackDisplay : MonoBehaviour
 			return;
 		}
 	
-		// None is treated the same as Locked_Stars.
-		if (groupData.status == FPGroupData.FPGroupStatus.None || groupData.status == FPGroupData.FPGroupStatus.Locked_Stars) {
+		// Locked_Stars_Invite is treated the same as Locked_Stars.
+		if (groupData.status == FPGroupData.FPGroupStatus.Locked_Stars_Invite || groupData.status == FPGroupData.FPGroupStatus.Locked_Stars) {
 			groupLockedStars.gameObject.SetActive(true);
 		} else if (groupData.status == FPGroupData.FPGroupStatus.Locked_Invite) {
 			groupLockedInvite.gameObject.SetActive(true);
@@ -197,7 +197,7 @@ public class FPPackDisplay : MonoBehaviour
 			return;
 		}
 		
-		if (groupData.status == FPGroupData.FPGroupStatus.None || groupData.status == FPGroupData.FPGroupStatus.Locked_Stars) {
+		if (groupData.status == FPGroupData.FPGroupStatus.Locked_Stars_Invite || groupData.status == FPGroupData.FPGroupStatus.Locked_Stars) {
 			ShowLockedStars();
 		} else if (groupData.status == FPGroupData.FPGroupStatus.Locked_Invite) {
 			ShowLockedInvite();
@@ -223,7 +223,7 @@ public class FPPackDisplay : MonoBehaviour
 			return;
 		}
 	
-		if (groupData.status == FPGroupData.FPGroupStatus.None || groupData.status == FPGroupData.FPGroupStatus.Locked_Stars) {
+		if (groupData.status == FPGroupData.FPGroupStatus.Locked_Stars_Invite || groupData.status == FPGroupData.FPGroupStatus.Locked_Stars) {
 			HideLockedStars();
 		} else if (groupData.status == FPGroupData.FPGroupStatus.Locked_Invite) {
 			HideLockedInvite();

@@ -52,7 +52,7 @@ public class FPScreenSelectLevel : MonoBehaviour
         }
 
         // Locked levels ignore the tap.
-        if (levelData.status == FPLevelStatus.Locked) {
+        if (levelData.status == FPLevelData.FPStageStatus.Locked) {
             return;
         }
 

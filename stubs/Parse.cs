@@ -1,0 +1,131 @@
+// Stand-in for the Parse cloud SDK: a working client over a plain stand-in of the game's server, an
+// in-process store with one table per class name. Calls fault with ConnectionFailed while the
+// network is NotReachable, and a query with no match faults with ObjectNotFound. Lists come back as
+// IList<object>, as the SDK gives them.
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using UnityEngine;
+
+namespace Parse {
+
+	public class ParseException : System.Exception {
+		public enum ErrorCode {
+			ConnectionFailed = 100,
+			ObjectNotFound = 101
+		}
+
+		public ErrorCode Code { get; private set; }
+
+		public ParseException(ErrorCode code, string message) : base(message) {
+			Code = code;
+		}
+
+		internal static Task Offline() {
+			return Application.internetReachability == NetworkReachability.NotReachable
+				? Task.FromException(new ParseException(ErrorCode.ConnectionFailed, "The device is offline.")) : null;
+		}
+	}
+
+	public class ParseObject {
+		static readonly Dictionary<string, List<Dictionary<string, object>>> server = new Dictionary<string, List<Dictionary<string, object>>>();
+
+		internal readonly string className;
+		internal Dictionary<string, object> record;
+		readonly Dictionary<string, object> fields = new Dictionary<string, object>();
+		readonly HashSet<string> changed = new HashSet<string>();
+		readonly Dictionary<string, List<object>> uniqueAdds = new Dictionary<string, List<object>>();
+
+		public ParseObject(string className) {
+			this.className = className;
+		}
+
+		internal static List<Dictionary<string, object>> Table(string className) {
+			if (!server.ContainsKey(className)) server[className] = new List<Dictionary<string, object>>();
+			return server[className];
+		}
+
+		internal static void Reset() {
+			server.Clear();
+		}
+
+		static object Copy(object value) {
+			return value is IList && !(value is string) ? ((IList)value).Cast<object>().ToList() : value;
+		}
+
+		internal static ParseObject FromRecord(string className, Dictionary<string, object> record) {
+			ParseObject obj = new ParseObject(className) { record = record };
+			foreach (KeyValuePair<string, object> field in record) obj.fields[field.Key] = Copy(field.Value);
+			return obj;
+		}
+
+		public object this[string key] {
+			get { return fields[key]; }
+			set {
+				fields[key] = Copy(value);
+				changed.Add(key);
+			}
+		}
+
+		public T Get<T>(string key) {
+			return (T)fields[key];
+		}
+
+		public void AddUniqueToList(string key, object value) {
+			if (!uniqueAdds.ContainsKey(key)) uniqueAdds[key] = new List<object>();
+			uniqueAdds[key].Add(value);
+			List<object> list = fields.ContainsKey(key) ? (List<object>)fields[key] : new List<object>();
+			if (!list.Contains(value)) list.Add(value);
+			fields[key] = list;
+		}
+
+		/// <summary>Writes the changed fields to the server; unique adds join the list the server holds.</summary>
+		public Task SaveAsync() {
+			Task offline = ParseException.Offline();
+			if (offline != null) return offline;
+			if (record == null) {
+				record = new Dictionary<string, object>();
+				Table(className).Add(record);
+			}
+			foreach (string key in changed) record[key] = Copy(fields[key]);
+			foreach (KeyValuePair<string, List<object>> add in uniqueAdds) {
+				List<object> list = record.ContainsKey(add.Key) ? (List<object>)Copy(record[add.Key]) : new List<object>();
+				list.AddRange(add.Value.Where(v => !list.Contains(v)).ToList());
+				record[add.Key] = list;
+				fields[add.Key] = Copy(list);
+			}
+			changed.Clear();
+			uniqueAdds.Clear();
+			return Task.CompletedTask;
+		}
+
+		public static ParseQuery<ParseObject> GetQuery(string className) {
+			return new ParseQuery<ParseObject>(className);
+		}
+	}
+
+	public class ParseQuery<T> where T : ParseObject {
+		readonly string className;
+		readonly List<KeyValuePair<string, object>> conditions = new List<KeyValuePair<string, object>>();
+
+		internal ParseQuery(string className) {
+			this.className = className;
+		}
+
+		public ParseQuery<T> WhereEqualTo(string key, object value) {
+			ParseQuery<T> query = new ParseQuery<T>(className);
+			query.conditions.AddRange(conditions);
+			query.conditions.Add(new KeyValuePair<string, object>(key, value));
+			return query;
+		}
+
+		public Task<T> FirstAsync() {
+			Task offline = ParseException.Offline();
+			if (offline != null) return Task.FromException<T>(offline.Exception.InnerException);
+			Dictionary<string, object> found = ParseObject.Table(className).FirstOrDefault(r => conditions.All(c => Equals(r.ContainsKey(c.Key) ? r[c.Key] : null, c.Value)));
+			if (found == null) return Task.FromException<T>(new ParseException(ParseException.ErrorCode.ObjectNotFound, "No results matched the query."));
+			return Task.FromResult((T)ParseObject.FromRecord(className, found));
+		}
+	}
+}

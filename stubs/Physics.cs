@@ -1,0 +1,65 @@
+// Stand-in for the engine's 2D physics components (UnityEngine): a plain stand-in with no
+// simulation. Bodies keep their velocity, kinematic flag and the forces added; colliders answer
+// OverlapPoint from their shape. Contacts and triggers are delivered by the host with SendMessage.
+using System;
+
+namespace UnityEngine {
+
+	public class Rigidbody2D : Component {
+		Vector2 force;
+
+		public Vector2 velocity;
+		public bool isKinematic;
+
+		public void AddForce(Vector2 added) {
+			force = new Vector2(force.x + added.x, force.y + added.y);
+		}
+
+		/// <summary>At rest: no velocity and no force waiting.</summary>
+		public bool IsSleeping() {
+			return velocity.magnitude == 0f && force.magnitude == 0f;
+		}
+	}
+
+	public class PhysicsMaterial2D : Object {
+		public float friction;
+	}
+
+	public class Collider2D : Behaviour {
+		public PhysicsMaterial2D sharedMaterial;
+
+		public virtual bool OverlapPoint(Vector2 point) {
+			return false;
+		}
+	}
+
+	public class CircleCollider2D : Collider2D {
+		public float radius = 0.5f;
+
+		/// <summary>Inside the circle around the object's position, its radius scaled as the object is.</summary>
+		public override bool OverlapPoint(Vector2 point) {
+			float scale = 1f;
+			for (Transform t = transform; t != null; t = t.parent) {
+				scale *= Math.Max(Math.Abs(t.localScale.x), Math.Abs(t.localScale.y));
+			}
+			Vector3 centre = transform.position;
+			return Vector3.Distance(new Vector3(centre.x, centre.y, 0f), new Vector3(point.x, point.y, 0f)) <= radius * scale;
+		}
+	}
+
+	public class BoxCollider : Behaviour {
+	}
+
+	public struct ContactPoint2D {
+		public Vector2 point;
+	}
+
+	/// <summary>A contact as the host delivers it.</summary>
+	public class Collision2D {
+		public Collider2D collider;
+		public Vector2 relativeVelocity;
+		public ContactPoint2D[] contacts;
+
+		public Transform transform { get { return collider.transform; } }
+	}
+}
