@@ -1,0 +1,148 @@
+// The host: plays the engine's part for one run of the game. It builds the first scene's managers,
+// loads Level01, touches the screen, moves each ball into the goal as the physics engine would, and
+// prints what the game computed.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+
+public static class Host {
+
+	public static string LevelData { get { return File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "LevelData.json")); } }
+
+	/// <summary>The first scene's boot object, kept across scenes, with the level data the scene holds.</summary>
+	public static GameObject Boot(string levelData) {
+		GameObject boot = new GameObject("Boot");
+		boot.AddComponent<SingletonEnsure>();
+		boot.AddComponent<FPAppManager>();
+		FPSceneManager sceneManager = boot.AddComponent<FPSceneManager>();
+		JObject data = JObject.Parse(levelData);
+		sceneManager.levelOrders = data["levelOrders"].ToObject<List<string>>();
+		sceneManager.levelDataDict = data["levelDataDict"].ToObject<Dictionary<string, FPLevelData>>();
+		sceneManager.groupDatas = data["groupDatas"].ToObject<List<FPGroupData>>();
+		sceneManager.whiteOverlay = Child<tk2dTiledSprite>(boot, "WhiteOverlay");
+		sceneManager.whiteOverlay.color = new Color(1f, 1f, 1f, 0f);
+		boot.AddComponent<FPProgressManager>().supportedLanguages = new List<string> { "English", "Japanese", "Russian", "Chinese" };
+		boot.AddComponent<FPInviteData>();
+		boot.AddComponent<FPIAP>();
+		Engine.scenes.AddRange(sceneManager.levelOrders);
+		while (!FPProgressManager.singleton || !FPProgressManager.singleton.isReady) Engine.Frame();
+		return boot;
+	}
+
+	public static T Child<T>(GameObject parent, string name) where T : Component {
+		GameObject go = new GameObject(name);
+		if (parent != null) go.transform.parent = parent.transform;
+		return go.AddComponent<T>();
+	}
+
+	static GameObject Tagged(string name, string tag) {
+		GameObject go = new GameObject(name);
+		go.tag = tag;
+		return go;
+	}
+
+	/// <summary>A level's objects that its scripts look up: managers, texts, one spawner and one goal.</summary>
+	public static void Level(string levelName) {
+		GameObject scripts = Tagged("Scripts", "Scripts");
+		scripts.AddComponent<FPLevelManager>();
+		scripts.AddComponent<FPGameOver>();
+		scripts.AddComponent<FPGameOverLose>();
+		scripts.AddComponent<FPPauseGame>();
+		scripts.AddComponent<FPLevelEnterAnimation>();
+		GameObject menu = Tagged("Menu", "Menu");
+		menu.AddComponent<FPMenu>();
+		menu.AddComponent<FPEverplayManager>();
+		Tagged("TextScoreInGame", "TextScoreInGame").AddComponent<tk2dTextMesh>();
+		Child<tk2dTextMesh>(null, "TextMeshHighScore2");
+		Child<tk2dTextMesh>(null, "TextMeshScore2");
+		Child<tk2dTextMesh>(null, "TextGetAllStars");
+		Child<BoxCollider>(null, "BtnPause");
+
+		GameObject spawner = Tagged("Spawner", "Spawner");
+		FPSpawnBalls spawn = spawner.AddComponent<FPSpawnBalls>();
+		spawn.transformSpawnLocation = Child<Transform>(spawner, "SpawnLocation");
+		spawn.transformSpawnLocation.position = new Vector3(-3f, 2f, 0f);
+		spawn.transformSpawnDirection = Child<Transform>(spawner, "SpawnDirection");
+		spawn.transformSpawnDirection.position = new Vector3(-2f, 2f, 0f);
+		spawn.maskProgress = Child<FPMaskProgress>(spawner, "Mask");
+		spawn.maskProgress.endLocalPos = new Vector3(0f, -1f, 0f);
+		spawn.transformPrefabBall = Ball();
+		spawn.maxSpawn = 12;
+
+		GameObject goal = Tagged("Goal", "Goal");
+		goal.transform.position = new Vector3(2f, -2f, 0f);
+		goal.AddComponent<CircleCollider2D>().radius = 1f;
+		FPGoalLimitBallInside limit = goal.AddComponent<FPGoalLimitBallInside>();
+		limit.textLeft = Child<tk2dTextMesh>(goal, "TextLeft");
+		limit.minBallComplete = 10;
+	}
+
+	/// <summary>The ball prefab, inactive as prefabs are outside the scene.</summary>
+	static Transform Ball() {
+		GameObject ball = Tagged("Ball", "Ball");
+		ball.SetActive(false);
+		ball.layer = LayerMask.NameToLayer("Ball");
+		ball.AddComponent<Rigidbody2D>();
+		ball.AddComponent<FPBallCheckIdle>();
+		FPBallChangeLayerOnEnterGoal changeLayer = ball.AddComponent<FPBallChangeLayerOnEnterGoal>();
+		FPBallHitHazard hazard = ball.AddComponent<FPBallHitHazard>();
+		hazard.explosionParticle = Child<Transform>(ball, "Explosion");
+		hazard.explosionParticle.parent = null;
+		ball.AddComponent<FPBallTimeOut>();
+		ball.AddComponent<tk2dSprite>();
+		FPBallGoalOneSideCollider sensor = Child<FPBallGoalOneSideCollider>(ball, "GoalSensor");
+		sensor.ball = changeLayer;
+		sensor.gameObject.AddComponent<CircleCollider2D>().radius = 0.1f;
+		return ball.transform;
+	}
+
+	/// <summary>The physics engine's part: each ball that spawned is moved into the goal and leaves its trigger there.</summary>
+	public static void PlayBallsIntoGoal(float seconds) {
+		List<GameObject> seen = new List<GameObject>();
+		Collider2D goal = GameObject.FindGameObjectWithTag("Goal").GetComponent<Collider2D>();
+		for (float t = 0f; t < seconds && !FPLevelManagerEnded(); t += 0.02f) {
+			List<GameObject> started = new List<GameObject>(seen);
+			Engine.Frame();
+			foreach (GameObject ball in started) {
+				ball.transform.position = goal.transform.position;
+				ball.GetComponentsInChildren<FPBallGoalOneSideCollider>()[0].SendMessage("OnTriggerExit2D", goal);
+			}
+			seen.Clear();
+			foreach (GameObject ball in GameObject.FindGameObjectsWithTag("Ball")) {
+				if (ball.layer == LayerMask.NameToLayer("Ball") && !started.Contains(ball)) seen.Add(ball);
+			}
+		}
+	}
+
+	static bool FPLevelManagerEnded() {
+		return !string.IsNullOrEmpty(GameObject.Find("TextMeshScore2").GetComponent<tk2dTextMesh>().text);
+	}
+
+	public static void Main() {
+		Boot(LevelData);
+		FPProgressManager progress = FPProgressManager.singleton;
+		Console.WriteLine("== Session " + progress.sessionCount + ": Level02 is " + FPSceneManager.GetLevelDataByName("Level02").status);
+
+		Engine.loader = Level;
+		Application.LoadLevel("Level01");
+		Engine.Run(3f);
+		Input.SetTouch(0, new Vector2(512f, 384f));
+		Engine.Frame();
+		Input.SetTouch(0, null);
+		PlayBallsIntoGoal(30f);
+		Engine.Run(2f);
+
+		FPLevelData level = FPSceneManager.GetLevelDataByName("Level01");
+		bool won = FPLevelManagerEnded();
+		Console.WriteLine("== Level01 result: " + (won ? "win" : "no win"));
+		Console.WriteLine("== Score: " + GameObject.FindGameObjectWithTag("Scripts").GetComponent<FPLevelManager>().CurrentScore
+			+ ", stars: " + level.StarsAcquired() + ", high score: " + level.highScore);
+		Console.WriteLine("== " + GameObject.Find("TextGetAllStars").GetComponent<tk2dTextMesh>().text);
+		Console.WriteLine("== Level02 is " + FPSceneManager.GetLevelDataByName("Level02").status);
+		Console.WriteLine("== Total stars: " + FPProgressManager.GetTotalStarsEarned());
+		Console.WriteLine("== Progress saved in " + Application.persistentDataPath);
+		Application.Quit();
+	}
+}
