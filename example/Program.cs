@@ -34,7 +34,7 @@ public static class Host {
 	public static T Child<T>(GameObject parent, string name) where T : Component {
 		GameObject go = new GameObject(name);
 		if (parent != null) go.transform.parent = parent.transform;
-		return go.AddComponent<T>();
+		return go.GetComponent<T>() ?? go.AddComponent<T>();
 	}
 
 	static GameObject Tagged(string name, string tag) {
@@ -60,16 +60,7 @@ public static class Host {
 		Child<tk2dTextMesh>(null, "TextGetAllStars");
 		Child<BoxCollider>(null, "BtnPause");
 
-		GameObject spawner = Tagged("Spawner", "Spawner");
-		FPSpawnBalls spawn = spawner.AddComponent<FPSpawnBalls>();
-		spawn.transformSpawnLocation = Child<Transform>(spawner, "SpawnLocation");
-		spawn.transformSpawnLocation.position = new Vector3(-3f, 2f, 0f);
-		spawn.transformSpawnDirection = Child<Transform>(spawner, "SpawnDirection");
-		spawn.transformSpawnDirection.position = new Vector3(-2f, 2f, 0f);
-		spawn.maskProgress = Child<FPMaskProgress>(spawner, "Mask");
-		spawn.maskProgress.endLocalPos = new Vector3(0f, -1f, 0f);
-		spawn.transformPrefabBall = Ball();
-		spawn.maxSpawn = 12;
+		Spawner().maxSpawn = 12;
 
 		GameObject goal = Tagged("Goal", "Goal");
 		goal.transform.position = new Vector3(2f, -2f, 0f);
@@ -79,23 +70,35 @@ public static class Host {
 		limit.minBallComplete = 10;
 	}
 
-	/// <summary>The ball prefab, inactive as prefabs are outside the scene.</summary>
+	/// <summary>A spawner with its location, direction, progress mask and ball prefab.</summary>
+	public static FPSpawnBalls Spawner() {
+		GameObject spawner = Tagged("Spawner", "Spawner");
+		FPSpawnBalls spawn = spawner.AddComponent<FPSpawnBalls>();
+		spawn.transformSpawnLocation = Child<Transform>(spawner, "SpawnLocation");
+		spawn.transformSpawnLocation.position = new Vector3(-3f, 2f, 0f);
+		spawn.transformSpawnDirection = Child<Transform>(spawner, "SpawnDirection");
+		spawn.transformSpawnDirection.position = new Vector3(-2f, 2f, 0f);
+		spawn.maskProgress = Child<FPMaskProgress>(spawner, "Mask");
+		spawn.maskProgress.endLocalPos = new Vector3(0f, -1f, 0f);
+		spawn.transformPrefabBall = Ball();
+		return spawn;
+	}
+
+	/// <summary>The ball prefab, with its explosion.</summary>
 	static Transform Ball() {
 		GameObject ball = Tagged("Ball", "Ball");
-		ball.SetActive(false);
 		ball.layer = LayerMask.NameToLayer("Ball");
 		ball.AddComponent<Rigidbody2D>();
 		ball.AddComponent<FPBallCheckIdle>();
 		FPBallChangeLayerOnEnterGoal changeLayer = ball.AddComponent<FPBallChangeLayerOnEnterGoal>();
 		FPBallHitHazard hazard = ball.AddComponent<FPBallHitHazard>();
-		hazard.explosionParticle = Child<Transform>(ball, "Explosion");
-		hazard.explosionParticle.parent = null;
+		hazard.explosionParticle = Engine.Prefab(new GameObject("Explosion"));
 		ball.AddComponent<FPBallTimeOut>();
 		ball.AddComponent<tk2dSprite>();
 		FPBallGoalOneSideCollider sensor = Child<FPBallGoalOneSideCollider>(ball, "GoalSensor");
 		sensor.ball = changeLayer;
 		sensor.gameObject.AddComponent<CircleCollider2D>().radius = 0.1f;
-		return ball.transform;
+		return Engine.Prefab(ball);
 	}
 
 	/// <summary>The physics engine's part: each ball that spawned is moved into the goal and leaves its trigger there.</summary>

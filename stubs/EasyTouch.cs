@@ -56,7 +56,7 @@ public static class EasyTouch {
 			try {
 				h(gesture);
 			} catch (Exception e) {
-				Console.Error.WriteLine(e);
+				Debug.LogError(e);
 			}
 		}
 	}

@@ -265,6 +265,18 @@ namespace UnityEngine {
 			for (int i = (int)Math.Round(seconds / step); i > 0; i--) Frame(step);
 		}
 
+		/// <summary>
+		/// Takes the object out of the scene, as a prefab asset: it is never found, run or unloaded,
+		/// and Instantiate copies it into the scene.
+		/// </summary>
+		public static Transform Prefab(GameObject asset) {
+			foreach (GameObject g in Tree(asset)) {
+				objects.Remove(g);
+				toAwake.RemoveAll(c => c.gameObject == g);
+			}
+			return asset.transform;
+		}
+
 		/// <summary>The device pausing or resuming the application.</summary>
 		public static void Pause(bool paused) {
 			Broadcast("OnApplicationPause", paused);
@@ -331,7 +343,7 @@ namespace UnityEngine {
 			try {
 				return m.Invoke(c, args);
 			} catch (TargetInvocationException e) {
-				Console.Error.WriteLine(e.InnerException);
+				Debug.LogError(e.InnerException);
 				return null;
 			}
 		}
@@ -388,7 +400,7 @@ namespace UnityEngine {
 			try {
 				more = co.routine.MoveNext();
 			} catch (Exception e) {
-				Console.Error.WriteLine(e);
+				Debug.LogError(e);
 				more = false;
 			}
 			if (!more) {

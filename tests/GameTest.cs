@@ -35,4 +35,33 @@ public abstract class GameTest : IDisposable {
 	}
 
 	protected string Said { get { return console.ToString(); } }
+
+	protected static void Boot() {
+		Host.Boot(Host.LevelData);
+	}
+
+	/// <summary>Loads a scene whose objects the loader puts in place, and runs its first frame.</summary>
+	protected static void Load(string scene, Action<string> loader) {
+		Engine.loader = loader;
+		Application.LoadLevel(scene);
+		Engine.Frame();
+	}
+
+	/// <summary>A finger down at a pixel of the screen for one frame, then up.</summary>
+	protected static void Tap(float x = 512f, float y = 384f) {
+		Input.SetTouch(0, new Vector2(x, y));
+		Engine.Frame();
+		Input.SetTouch(0, null);
+		Engine.Frame();
+	}
+
+	protected static T Find<T>(string name) {
+		return GameObject.Find(name).GetComponent<T>();
+	}
+
+	protected static T Make<T>(string name, string tag = "Untagged") where T : Component {
+		T component = Host.Child<T>(null, name);
+		component.tag = tag;
+		return component;
+	}
 }
