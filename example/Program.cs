@@ -11,24 +11,38 @@ public static class Host {
 
 	public static string LevelData { get { return File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "LevelData.json")); } }
 
-	/// <summary>The first scene's boot object, kept across scenes, with the level data the scene holds.</summary>
+	/// <summary>The first scene's boot object, kept across scenes, run until progress is ready.</summary>
 	public static GameObject Boot(string levelData) {
+		GameObject boot = BootScene(levelData);
+		RunUntilReady();
+		return boot;
+	}
+
+	/// <summary>The boot object as the first scene holds it, before it runs.</summary>
+	public static GameObject BootScene(string levelData) {
 		GameObject boot = new GameObject("Boot");
 		boot.AddComponent<SingletonEnsure>();
 		boot.AddComponent<FPAppManager>();
-		FPSceneManager sceneManager = boot.AddComponent<FPSceneManager>();
+		SceneData(boot.AddComponent<FPSceneManager>(), levelData);
+		boot.AddComponent<FPProgressManager>().supportedLanguages = new List<string> { "English", "Japanese", "Russian", "Chinese" };
+		boot.AddComponent<FPInviteData>();
+		boot.AddComponent<FPIAP>();
+		return boot;
+	}
+
+	public static void RunUntilReady() {
+		while (!FPProgressManager.singleton || !FPProgressManager.singleton.isReady) Engine.Frame();
+	}
+
+	/// <summary>What the scene holds for the scene manager: the level data, read as the engine loads it, and the overlay.</summary>
+	public static void SceneData(FPSceneManager sceneManager, string levelData) {
 		JObject data = JObject.Parse(levelData);
 		sceneManager.levelOrders = data["levelOrders"].ToObject<List<string>>();
 		sceneManager.levelDataDict = data["levelDataDict"].ToObject<Dictionary<string, FPLevelData>>();
 		sceneManager.groupDatas = data["groupDatas"].ToObject<List<FPGroupData>>();
-		sceneManager.whiteOverlay = Child<tk2dTiledSprite>(boot, "WhiteOverlay");
+		sceneManager.whiteOverlay = Child<tk2dTiledSprite>(sceneManager.gameObject, "WhiteOverlay");
 		sceneManager.whiteOverlay.color = new Color(1f, 1f, 1f, 0f);
-		boot.AddComponent<FPProgressManager>().supportedLanguages = new List<string> { "English", "Japanese", "Russian", "Chinese" };
-		boot.AddComponent<FPInviteData>();
-		boot.AddComponent<FPIAP>();
 		Engine.scenes.AddRange(sceneManager.levelOrders);
-		while (!FPProgressManager.singleton || !FPProgressManager.singleton.isReady) Engine.Frame();
-		return boot;
 	}
 
 	public static T Child<T>(GameObject parent, string name) where T : Component {

@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -26,12 +28,17 @@ public abstract class GameTest : IDisposable {
 		if (Directory.Exists(Application.persistentDataPath)) Directory.Delete(Application.persistentDataPath, true);
 	}
 
+	/// <summary>The game's static fields as the program starts, taken before any test runs the game.</summary>
+	static readonly Dictionary<FieldInfo, object> firstStatics = typeof(FPMenu).Assembly.GetTypes()
+		.Where(t => !t.ContainsGenericParameters)
+		.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+		.Where(f => !f.IsLiteral && !f.IsInitOnly)
+		.ToDictionary(f => f, f => f.GetValue(null));
+
 	/// <summary>A new run of the program on the same save folder: the game's static fields start again too.</summary>
 	protected static void Restart() {
 		Engine.Reset();
-		foreach (Type type in typeof(FPMenu).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters && t.TypeInitializer != null)) {
-			type.TypeInitializer.Invoke(null, null);
-		}
+		foreach (KeyValuePair<FieldInfo, object> field in firstStatics) field.Key.SetValue(null, field.Value);
 	}
 
 	protected string Said { get { return console.ToString(); } }
