@@ -192,6 +192,7 @@ public class FPInviteData:SingletonMonoBehaviour<FPInviteData>
 		case InviteState.Idle:
 			if (shouldTryFetchInviteCode) {
 				currentState = InviteState.FetchInviteCodeInCloud_Start;
+				shouldTryFetchInviteCode = false;
 			} else if (string.IsNullOrEmpty (uid)) {
 				currentState = InviteState.CheckLocalData_Start;
 			} else if (shouldSubmitInviteeCode) {
