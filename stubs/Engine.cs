@@ -308,7 +308,6 @@ namespace UnityEngine {
 			EasyTouch.Reset();
 			Holoville.HOTween.HOTween.Reset();
 			PathologicalGames.PoolManager.Pools.Clear();
-			Parse.ParseObject.Reset();
 			Unibiller.Reset();
 			AdMob.Reset();
 			I2.Loc.LocalizationManager.CurrentLanguage = "English (United States)";

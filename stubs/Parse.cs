@@ -28,8 +28,22 @@ namespace Parse {
 		}
 	}
 
+	/// <summary>The game's server: one table of records per class name. It outlives the program's restarts.</summary>
+	public static class ParseServer {
+		static readonly Dictionary<string, List<Dictionary<string, object>>> tables = new Dictionary<string, List<Dictionary<string, object>>>();
+
+		internal static List<Dictionary<string, object>> Table(string className) {
+			if (!tables.ContainsKey(className)) tables[className] = new List<Dictionary<string, object>>();
+			return tables[className];
+		}
+
+		/// <summary>Host side: an empty server.</summary>
+		public static void Clear() {
+			tables.Clear();
+		}
+	}
+
 	public class ParseObject {
-		static readonly Dictionary<string, List<Dictionary<string, object>>> server = new Dictionary<string, List<Dictionary<string, object>>>();
 
 		internal readonly string className;
 		internal Dictionary<string, object> record;
@@ -39,15 +53,6 @@ namespace Parse {
 
 		public ParseObject(string className) {
 			this.className = className;
-		}
-
-		internal static List<Dictionary<string, object>> Table(string className) {
-			if (!server.ContainsKey(className)) server[className] = new List<Dictionary<string, object>>();
-			return server[className];
-		}
-
-		internal static void Reset() {
-			server.Clear();
 		}
 
 		static object Copy(object value) {
@@ -86,7 +91,7 @@ namespace Parse {
 			if (offline != null) return offline;
 			if (record == null) {
 				record = new Dictionary<string, object>();
-				Table(className).Add(record);
+				ParseServer.Table(className).Add(record);
 			}
 			foreach (string key in changed) record[key] = Copy(fields[key]);
 			foreach (KeyValuePair<string, List<object>> add in uniqueAdds) {
@@ -123,7 +128,7 @@ namespace Parse {
 		public Task<T> FirstAsync() {
 			Task offline = ParseException.Offline();
 			if (offline != null) return Task.FromException<T>(offline.Exception.InnerException);
-			Dictionary<string, object> found = ParseObject.Table(className).FirstOrDefault(r => conditions.All(c => Equals(r.ContainsKey(c.Key) ? r[c.Key] : null, c.Value)));
+			Dictionary<string, object> found = ParseServer.Table(className).FirstOrDefault(r => conditions.All(c => Equals(r.ContainsKey(c.Key) ? r[c.Key] : null, c.Value)));
 			if (found == null) return Task.FromException<T>(new ParseException(ParseException.ErrorCode.ObjectNotFound, "No results matched the query."));
 			return Task.FromResult((T)ParseObject.FromRecord(className, found));
 		}

@@ -19,6 +19,7 @@ public abstract class GameTest : IDisposable {
 	protected GameTest() {
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Restart();
+		Parse.ParseServer.Clear();
 		Console.SetOut(console);
 	}
 
