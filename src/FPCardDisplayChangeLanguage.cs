@@ -91,7 +91,7 @@ public class FPCardDisplayChangeLanguage : FPCardDisplay
 		return "English (United States)";
 	}
 	/// <summary>
-	/// Russian has no entry here, so it shows as English.
+	/// Names with no mapping show as English.
 	/// </summary>
 	public string MachineToHumanLang(string lang)
 	{
@@ -102,6 +102,10 @@ public class FPCardDisplayChangeLanguage : FPCardDisplay
 		else if(lang.Equals("Japanese"))
 		{
 			return "Japanese";
+		}
+		else if(lang.Equals("Russian (Russia)"))
+		{
+			return "Russian";
 		}
 		else if(lang.Equals("Chinese (Chinese)"))
 		{
