@@ -1,23 +1,22 @@
 // Stand-in for the engine's 2D physics components (UnityEngine): a plain stand-in with no
-// simulation. Bodies keep their velocity, kinematic flag and the forces added; colliders answer
-// OverlapPoint from their shape. Contacts and triggers are delivered by the host with SendMessage.
+// simulation. Bodies keep their velocity and kinematic flag, and a force changes the velocity of a
+// moving body as one physics step would; colliders answer OverlapPoint from their shape. Contacts
+// and triggers are delivered by the host with SendMessage.
 using System;
 
 namespace UnityEngine {
 
 	public class Rigidbody2D : Component {
-		Vector2 force;
-
 		public Vector2 velocity;
 		public bool isKinematic;
 
-		public void AddForce(Vector2 added) {
-			force = new Vector2(force.x + added.x, force.y + added.y);
+		/// <summary>A moving body takes the force as one physics step would: unit mass over 0.02 s.</summary>
+		public void AddForce(Vector2 force) {
+			if (!isKinematic) velocity = new Vector2(velocity.x + force.x * 0.02f, velocity.y + force.y * 0.02f);
 		}
 
-		/// <summary>At rest: no velocity and no force waiting.</summary>
 		public bool IsSleeping() {
-			return velocity.magnitude == 0f && force.magnitude == 0f;
+			return velocity.magnitude == 0f;
 		}
 	}
 

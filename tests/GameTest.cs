@@ -72,4 +72,16 @@ public abstract class GameTest : IDisposable {
 		component.tag = tag;
 		return component;
 	}
+
+	/// <summary>A card with an object for each of its texts, groups, locks and its text input.</summary>
+	protected static T Card<T>() where T : FPCardDisplay {
+		T card = Make<T>(typeof(T).Name);
+		foreach (FieldInfo field in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)) {
+			if (field.FieldType == typeof(Transform)) field.SetValue(card, Make<Transform>(field.Name));
+			if (field.FieldType == typeof(GameObject)) field.SetValue(card, new GameObject(field.Name));
+			if (field.FieldType == typeof(tk2dTextMesh)) field.SetValue(card, Make<tk2dTextMesh>(field.Name));
+			if (field.FieldType == typeof(tk2dUITextInput)) field.SetValue(card, Make<tk2dUITextInput>(field.Name));
+		}
+		return card;
+	}
 }

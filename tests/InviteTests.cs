@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Parse;
 using UnityEngine;
 using Xunit;
@@ -8,18 +7,6 @@ using Xunit;
 /// <summary>Invite codes against the server stand-in; another device's part is played through the same Parse calls.</summary>
 public class InviteTests : GameTest {
 	const string link = "http://invite.example/game";
-
-	/// <summary>A card with an object for each of its texts, groups, locks and its text input.</summary>
-	static T Card<T>() where T : FPCardDisplay {
-		T card = Make<T>(typeof(T).Name);
-		foreach (FieldInfo field in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)) {
-			if (field.FieldType == typeof(Transform)) field.SetValue(card, Make<Transform>(field.Name));
-			if (field.FieldType == typeof(GameObject)) field.SetValue(card, new GameObject(field.Name));
-			if (field.FieldType == typeof(tk2dTextMesh)) field.SetValue(card, Make<tk2dTextMesh>(field.Name));
-			if (field.FieldType == typeof(tk2dUITextInput)) field.SetValue(card, Make<tk2dUITextInput>(field.Name));
-		}
-		return card;
-	}
 
 	static void InvitePage(string name) {
 		if (name != "MainInvitepage" && name != "MainEnterInviteeCode") return;
