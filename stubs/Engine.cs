@@ -45,15 +45,6 @@ namespace UnityEngine {
 			return copy.components[c.gameObject.components.IndexOf(c)];
 		}
 
-		public static void Destroy(Object obj) {
-			Component c = obj as Component;
-			if (c != null) {
-				Engine.Remove(c);
-			} else if (obj is GameObject) {
-				Engine.Destroy((GameObject)obj);
-			}
-		}
-
 		public static void DontDestroyOnLoad(Object target) {
 			Component c = target as Component;
 			(c != null ? c.gameObject : (GameObject)target).keep = true;
@@ -127,10 +118,7 @@ namespace UnityEngine {
 		internal void Send(string methodName, object value, bool requireReceiver) {
 			bool received = false;
 			foreach (MonoBehaviour c in components.OfType<MonoBehaviour>().ToArray()) {
-				MethodInfo m = Engine.Method(c.GetType(), methodName);
-				if (m == null) continue;
-				received = true;
-				Engine.Invoke(c, m, m.GetParameters().Length == 0 ? null : new object[] { value });
+				received |= Engine.Call(c, methodName, value);
 			}
 			if (!received && requireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
 		}
@@ -284,8 +272,7 @@ namespace UnityEngine {
 
 		internal static void Broadcast(string methodName, object value) {
 			foreach (MonoBehaviour c in objects.ToArray().SelectMany(g => g.components).OfType<MonoBehaviour>().ToArray()) {
-				MethodInfo m = Method(c.GetType(), methodName);
-				if (m != null) Invoke(c, m, m.GetParameters().Length == 0 ? null : new object[] { value });
+				Call(c, methodName, value);
 			}
 		}
 
@@ -337,19 +324,19 @@ namespace UnityEngine {
 			return found;
 		}
 
-		/// <summary>As in the engine, an exception in a script is logged and the frame goes on.</summary>
-		internal static object Invoke(Component c, MethodInfo m, object[] args) {
+		/// <summary>
+		/// Calls the script's method of that name, if it has one, with the value when it takes one.
+		/// As in the engine, an exception is logged and the frame goes on.
+		/// </summary>
+		internal static bool Call(Component c, string methodName, object value = null) {
+			MethodInfo m = Method(c.GetType(), methodName);
+			if (m == null) return false;
 			try {
-				return m.Invoke(c, args);
+				m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { value });
 			} catch (TargetInvocationException e) {
 				Debug.LogError(e.InnerException);
-				return null;
 			}
-		}
-
-		internal static void Call(Component c, string methodName) {
-			MethodInfo m = Method(c.GetType(), methodName);
-			if (m != null) Invoke(c, m, m.GetParameters().Length == 0 ? null : new object[] { null });
+			return true;
 		}
 
 		static bool Live(Component c) {
@@ -420,7 +407,6 @@ namespace UnityEngine {
 					continue;
 				}
 				if (co.waitingOn is WaitForSeconds && Time.time < co.resumeAt) continue;
-				if (co.waitingOn is Coroutine && !((Coroutine)co.waitingOn).done) continue;
 				Resume(co);
 			}
 		}
@@ -446,15 +432,6 @@ namespace UnityEngine {
 				objects.Remove(child);
 			}
 			if (g.transform.parent != null) g.transform.parent.children.Remove(g.transform);
-		}
-
-		internal static void Remove(Component c) {
-			if (c is MonoBehaviour && c.awoken) {
-				if (Live(c)) Call(c, "OnDisable");
-				Call(c, "OnDestroy");
-			}
-			c.destroyed = true;
-			c.gameObject.components.Remove(c);
 		}
 
 		/// <summary>

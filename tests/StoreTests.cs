@@ -115,7 +115,7 @@ public class StoreTests : GameTest {
 	}
 
 	[Fact]
-	public void BannersShowOnceAndHideAndInterstitialsShowWhenReadyOrOnArrivalButNeverForPremiumOrOffline() {
+	public void BannersShowOnceUntilHiddenOrPausedAndInterstitialsShowWhenReadyOrOnArrivalButNeverForPremiumOrOffline() {
 		Application.internetReachability = NetworkReachability.NotReachable;
 		Boot();
 		FPProgressManager ads = FPProgressManager.singleton;
@@ -131,7 +131,9 @@ public class StoreTests : GameTest {
 		Assert.Equal(1, Count(Said, "Ads: banner shown at Bottom"));
 		ads.HideAdBanner();
 		ads.ShowAdBannerTop();
-		Assert.Equal(2, Count(Said, "Ads: banner shown at Bottom"));
+		Engine.Pause(true);
+		ads.ShowAdBannerBtm();
+		Assert.Equal(3, Count(Said, "Ads: banner shown at Bottom"));
 		Assert.Equal(1, Count(Said, "Ads: banner hidden"));
 
 		Engine.Frame();
@@ -146,7 +148,7 @@ public class StoreTests : GameTest {
 		ads.ShowAdBannerBtm();
 		FPProgressManager.DisplayFullAd();
 		Engine.Run(0.1f);
-		Assert.Equal(2, Count(Said, "Ads: banner shown at Bottom"));
+		Assert.Equal(3, Count(Said, "Ads: banner shown at Bottom"));
 		Assert.Equal(2, Count(Said, "Ads: interstitial shown"));
 	}
 
