@@ -115,11 +115,14 @@ public static class Host {
 		return Engine.Prefab(ball);
 	}
 
-	/// <summary>The physics engine's part: each ball that spawned is moved into the goal and leaves its trigger there.</summary>
+	/// <summary>
+	/// The physics engine's part until the win shows: each ball that spawned is moved into the goal
+	/// and leaves its trigger there, a frame later, once its scripts have started.
+	/// </summary>
 	public static void PlayBallsIntoGoal(float seconds) {
 		List<GameObject> seen = new List<GameObject>();
 		Collider2D goal = GameObject.FindGameObjectWithTag("Goal").GetComponent<Collider2D>();
-		for (float t = 0f; t < seconds && !FPLevelManagerEnded(); t += 0.02f) {
+		for (float t = 0f; t < seconds && !WinShown(); t += 0.02f) {
 			List<GameObject> started = new List<GameObject>(seen);
 			Engine.Frame();
 			foreach (GameObject ball in started) {
@@ -133,7 +136,8 @@ public static class Host {
 		}
 	}
 
-	static bool FPLevelManagerEnded() {
+	/// <summary>Only the win screen fills in the score text.</summary>
+	static bool WinShown() {
 		return !string.IsNullOrEmpty(GameObject.Find("TextMeshScore2").GetComponent<tk2dTextMesh>().text);
 	}
 
@@ -152,8 +156,7 @@ public static class Host {
 		Engine.Run(2f);
 
 		FPLevelData level = FPSceneManager.GetLevelDataByName("Level01");
-		bool won = FPLevelManagerEnded();
-		Console.WriteLine("== Level01 result: " + (won ? "win" : "no win"));
+		Console.WriteLine("== Level01 result: " + (WinShown() ? "win" : "lose"));
 		Console.WriteLine("== Score: " + GameObject.FindGameObjectWithTag("Scripts").GetComponent<FPLevelManager>().CurrentScore
 			+ ", stars: " + level.StarsAcquired() + ", high score: " + level.highScore);
 		Console.WriteLine("== " + GameObject.Find("TextGetAllStars").GetComponent<tk2dTextMesh>().text);
