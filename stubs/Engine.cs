@@ -91,7 +91,11 @@ namespace UnityEngine {
 
 		/// <summary>Host side: puts a component on the object, as a scene does; Awake runs in the next frame.</summary>
 		public T AddComponent<T>() where T : Component {
-			T c = (T)Activator.CreateInstance(typeof(T), true);
+			return (T)AddComponent(typeof(T));
+		}
+
+		internal Component AddComponent(Type type) {
+			Component c = (Component)Activator.CreateInstance(type, true);
 			c.gameObject = this;
 			components.Add(c);
 			if (c is MonoBehaviour) Engine.toAwake.Add(c);
@@ -463,11 +467,7 @@ namespace UnityEngine {
 			map[original.transform] = copy.transform;
 			copy.transform.CopyLocal(original.transform, parent);
 			foreach (Component c in original.components.Skip(1)) {
-				Component added = (Component)Activator.CreateInstance(c.GetType(), true);
-				added.gameObject = copy;
-				copy.components.Add(added);
-				if (added is MonoBehaviour) toAwake.Add(added);
-				map[c] = added;
+				map[c] = copy.AddComponent(c.GetType());
 			}
 			foreach (Transform child in original.transform.children) CopyTree(child.gameObject, copy.transform, map);
 			return copy;

@@ -63,6 +63,16 @@ public abstract class GameTest : IDisposable {
 		Engine.Frame();
 	}
 
+	/// <summary>A finger moved across the screen over several frames, then lifted.</summary>
+	protected static void Swipe(float dx) {
+		for (int step = 0; step <= 4; step++) {
+			Input.SetTouch(0, new Vector2(512f + dx * step / 2f, 384f));
+			Engine.Frame();
+		}
+		Input.SetTouch(0, null);
+		Engine.Frame();
+	}
+
 	protected static T Find<T>(string name) {
 		return GameObject.Find(name).GetComponent<T>();
 	}

@@ -160,14 +160,8 @@ public class InviteTests : GameTest {
 		Engine.Run(2f);
 		FPCardsDisplayTouchControl cards = Shown<FPCardsDisplayTouchControl>();
 		Assert.Equal(2, cards.currentCardIndex);
-		for (int i = 0; i < 2; i++) {
-			for (int step = 0; step <= 6; step++) {
-				Input.SetTouch(0, new Vector2(512f - 100f * step, 384f));
-				Engine.Frame();
-			}
-			Input.SetTouch(0, null);
-			Engine.Frame();
-		}
+		Swipe(-300f);
+		Swipe(-300f);
 		Assert.Equal(3, cards.currentCardIndex);
 		Engine.Run(1f);
 		Assert.Equal(-24f, cards.transform.localPosition.x, 3);

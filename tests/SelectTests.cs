@@ -63,16 +63,6 @@ public class SelectTests : GameTest {
 		return GameObject.Find(name) != null;
 	}
 
-	/// <summary>A finger moved across the screen over several frames, then lifted.</summary>
-	static void Swipe(float dx) {
-		for (int step = 0; step <= 4; step++) {
-			Input.SetTouch(0, new Vector2(512f + dx * step / 2f, 384f));
-			Engine.Frame();
-		}
-		Input.SetTouch(0, null);
-		Engine.Frame();
-	}
-
 	static void OpenPacks() {
 		Boot();
 		Engine.Run(1f);
