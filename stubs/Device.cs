@@ -1,6 +1,6 @@
 // Stand-in for the engine's device side (UnityEngine): a plain stand-in. The host puts touches on
-// the screen through Input.SetTouch; the screen's size and density are the host's; GUI buttons
-// answer a touch inside them; gizmos, sound clips and the Android bridge say what they would do.
+// the screen through Input.SetTouch; the screen is 1024 x 768 unless the host sets another, its
+// density is the host's; GUI buttons answer a touch inside them; gizmos, sound clips and the Android bridge say what they would do.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -61,8 +61,8 @@ namespace UnityEngine {
 	}
 
 	public static class Screen {
-		public static int width { get; private set; }
-		public static int height { get; private set; }
+		public static int width { get; private set; } = 1024;
+		public static int height { get; private set; } = 768;
 
 		/// <summary>The device's pixel density; 0 when unknown.</summary>
 		public static float dpi;

@@ -244,7 +244,7 @@ namespace UnityEngine {
 			}
 			Input.BeginFrame();
 			EasyTouch.Frame();
-			Each("FixedUpdate");
+			if (Time.timeScale > 0f) Each("FixedUpdate");
 			Each("Update");
 			StepRoutines();
 			Holoville.HOTween.HOTween.Step(Time.deltaTime, seconds);

@@ -76,4 +76,23 @@ public class LevelObjectsTests : GameTest {
 		Assert.Equal(new Vector3(1f, -1f, 0f), tileRotate.transform.position);
 		Assert.Equal(60f, rotate.transform.eulerAngles.z, 3);
 	}
+
+	[Fact]
+	public void APausedTileOnItsWaypointStaysThereAndMovesOnAfterResume() {
+		Make<BoxCollider>("BtnPause");
+		FPPauseGame pause = Make<FPPauseGame>("Pause");
+		Engine.Frame();
+		pause.PauseGame();
+		FPMovingTile moving = Make<FPMovingTile>("Moving");
+		moving.wayPoint1 = At("Point1", 1f, 0f);
+		moving.wayPoint2 = At("Point2", -1f, 0f);
+		moving.movingTile = Body("Tile", new Vector2()).transform;
+		moving.movingTile.position = new Vector3(1f, 0f, 0f);
+		Engine.Run(0.5f);
+		Assert.Equal(new Vector3(1f, 0f, 0f), moving.movingTile.position);
+
+		pause.ResumeGameAnimationCompleted();
+		Engine.Run(0.2f);
+		Assert.Equal(0.1f, moving.movingTile.position.x, 3);
+	}
 }
