@@ -162,6 +162,7 @@ public static class Host {
 		Console.WriteLine("== " + GameObject.Find("TextGetAllStars").GetComponent<tk2dTextMesh>().text);
 		Console.WriteLine("== Level02 is " + FPSceneManager.GetLevelDataByName("Level02").status);
 		Console.WriteLine("== Total stars: " + FPProgressManager.GetTotalStarsEarned());
+		Console.WriteLine("== My invite code: " + FPInviteData.GetInviteCode());
 		Console.WriteLine("== Progress saved in " + Application.persistentDataPath);
 		Application.Quit();
 	}

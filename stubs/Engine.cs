@@ -301,6 +301,7 @@ namespace UnityEngine {
 			PathologicalGames.PoolManager.Pools.Clear();
 			Unibiller.Reset();
 			AdMob.Reset();
+			Parse.ParseServer.Forget();
 			I2.Loc.LocalizationManager.CurrentLanguage = "English (United States)";
 		}
 

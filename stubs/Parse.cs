@@ -1,11 +1,15 @@
-// Stand-in for the Parse cloud SDK: a working client over a plain stand-in of the game's server, an
-// in-process store with one table per class name. Calls fault with ConnectionFailed while the
+// Stand-in for the Parse cloud SDK: a working client over a plain stand-in of the game's server, a
+// store with one table per class name, kept in one JSON file beside the device's save folder so that
+// it outlives the program. Calls fault with ConnectionFailed while the
 // network is NotReachable, and a query with no match faults with ObjectNotFound. Lists come back as
 // IList<object>, as the SDK gives them.
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 
 namespace Parse {
@@ -28,18 +32,45 @@ namespace Parse {
 		}
 	}
 
-	/// <summary>The game's server: one table of records per class name. It outlives the program's restarts.</summary>
+	/// <summary>The game's server: one table of records per class name, read from its file on first use and written at each save.</summary>
 	public static class ParseServer {
-		static readonly Dictionary<string, List<Dictionary<string, object>>> tables = new Dictionary<string, List<Dictionary<string, object>>>();
+		static Dictionary<string, List<Dictionary<string, object>>> tables;
+
+		/// <summary>Host side: the server's file; by default beside the device's save folder.</summary>
+		public static string path;
+
+		static string FilePath { get { return path ?? Path.Combine(Path.GetDirectoryName(Application.persistentDataPath), "game-server.json"); } }
+
+		static object Plain(JToken token) {
+			return token is JArray ? token.Select(Plain).ToList() : ((JValue)token).Value;
+		}
 
 		internal static List<Dictionary<string, object>> Table(string className) {
+			if (tables == null) {
+				tables = new Dictionary<string, List<Dictionary<string, object>>>();
+				JObject file = File.Exists(FilePath) ? JObject.Parse(File.ReadAllText(FilePath)) : new JObject();
+				foreach (JProperty table in file.Properties()) {
+					tables[table.Name] = table.Value.Select(r => ((JObject)r).Properties().ToDictionary(f => f.Name, f => Plain(f.Value))).ToList();
+				}
+			}
 			if (!tables.ContainsKey(className)) tables[className] = new List<Dictionary<string, object>>();
 			return tables[className];
 		}
 
+		internal static void Write() {
+			Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
+			File.WriteAllText(FilePath, JsonConvert.SerializeObject(tables, Formatting.Indented));
+		}
+
+		/// <summary>The program ends: what the server holds is read again from its file at the next start.</summary>
+		internal static void Forget() {
+			tables = null;
+		}
+
 		/// <summary>Host side: an empty server.</summary>
 		public static void Clear() {
-			tables.Clear();
+			tables = new Dictionary<string, List<Dictionary<string, object>>>();
+			Write();
 		}
 	}
 
@@ -102,6 +133,7 @@ namespace Parse {
 			}
 			changed.Clear();
 			uniqueAdds.Clear();
+			ParseServer.Write();
 			return Task.CompletedTask;
 		}
 

@@ -9,24 +9,26 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test is a fresh program on a fresh save folder; what the stand-ins say on the console is
+/// Each test is a fresh program on a fresh folder holding the save folder and the server's file; what the stand-ins say on the console is
 /// kept for the test to read.
 /// </summary>
 public abstract class GameTest : IDisposable {
 	readonly StringWriter console = new StringWriter();
 	readonly TextWriter original = Console.Out;
 
+	readonly string folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+
 	protected GameTest() {
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		Application.persistentDataPath = Path.Combine(folder, "save");
+		Parse.ParseServer.path = Path.Combine(folder, "server.json");
 		Restart();
-		Parse.ParseServer.Clear();
 		Console.SetOut(console);
 	}
 
 	public void Dispose() {
 		Console.SetOut(original);
 		Engine.Reset();
-		if (Directory.Exists(Application.persistentDataPath)) Directory.Delete(Application.persistentDataPath, true);
+		if (Directory.Exists(folder)) Directory.Delete(folder, true);
 	}
 
 	/// <summary>The game's static fields as the program starts, taken before any test runs the game.</summary>

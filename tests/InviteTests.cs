@@ -65,6 +65,7 @@ public class InviteTests : GameTest {
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		Engine.Run(6f);
 		Assert.Equal(1, FPInviteData.GetInvitedCount());
+		Assert.Equal(code, FPInviteData.GetInviteCode());
 	}
 
 	[Fact]
