@@ -59,9 +59,9 @@ public class FPCardDisplayInviteReward : FPCardDisplay
 	void UpdateDisplay()
 	{
 		int inviteCount = FPInviteData.GetInvitedCount();
-		// Needs at least as many filled sprites as the invite count, or the index goes out of
-		// range. The sprites are only ever made opaque, never faded again.
-		for(int i=0; i<inviteCount; i++)
+		// Invites beyond the number of filled sprites are ignored. The sprites are only ever made
+		// opaque, never faded again.
+		for(int i=0; i<inviteCount && i<spriteFilled.Count; i++)
 		{
 			tk2dSprite spr = spriteFilled[i];
 			Color color = spr.color;

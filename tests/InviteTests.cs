@@ -154,6 +154,22 @@ public class InviteTests : GameTest {
 	}
 
 	[Fact]
+	public void TenFriendsFillAllNineSpritesAndOpenEveryLockWithoutError() {
+		Boot();
+		Engine.Run(1f);
+		string mine = FPInviteData.GetInviteCode();
+		Load("MainInvitepage", InvitePage);
+		for (int i = 1; i <= 10; i++) Friend("friend" + i, mine);
+		FPInviteData.TryFetchInviteCode();
+		Engine.Run(0.5f);
+		FPCardDisplayInviteReward reward = Shown<FPCardDisplayInviteReward>();
+		Assert.Equal("10", Shown<FPCardDisplayInviteTracker>().textInviteCount.text);
+		Assert.All(reward.spriteFilled, s => Assert.Equal(1f, s.color.a));
+		Assert.True(reward.objLockOpen1.activeSelf && reward.objLockOpen2.activeSelf && reward.objLockOpen3.activeSelf);
+		Assert.DoesNotContain("Error", Said);
+	}
+
+	[Fact]
 	public void TheInvitePageSwipesOneCardJumpsToItsParameterAndShowsTheTutorial() {
 		Boot();
 		Engine.loader = InvitePage;
