@@ -40,9 +40,8 @@ public class FPMovingTileVel : MonoBehaviour {
 		float distance = Vector3.Distance (movingTile.position, targetPoint);
 		float step = speed * Time.deltaTime / distance;
 		
-		// Reversal triggers only within 0.05 units; at a speed of 5 and 50 FPS one step is 0.1, so
-		// the tile can pass the point without reversing.
-		if(distance < 0.05f) {
+		// Reversal triggers once this step reaches the point, so no speed passes it.
+		if(Mathf.Abs(step) >= 1f) {
 			SwapTargetPoint();
 			movingTileBody.velocity = new Vector2(0.0f, speed);
 		}	

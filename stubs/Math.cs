@@ -96,6 +96,7 @@ namespace UnityEngine {
 	}
 
 	public static class Mathf {
+		public static float Abs(float f) { return Math.Abs(f); }
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 		public static float Cos(float f) { return (float)Math.Cos(f); }
 	}

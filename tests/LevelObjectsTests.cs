@@ -95,4 +95,23 @@ public class LevelObjectsTests : GameTest {
 		Engine.Run(0.2f);
 		Assert.Equal(0.1f, moving.movingTile.position.x, 3);
 	}
+
+	[Fact]
+	public void AFastVelocityTileTurnsAtWaypointsOffItsStepGrid() {
+		FPMovingTileVel tile = Make<FPMovingTileVel>("MovingVel");
+		tile.speed = 6f;
+		tile.wayPoint1 = At("Top", 0f, 1.98f);
+		tile.wayPoint2 = At("Bottom", 0f, -2.03f);
+		Rigidbody2D body = Body("VelTile", new Vector2());
+		tile.movingTile = body.transform;
+		int turns = 0;
+		for (int i = 0; i < 200; i++) {
+			float before = body.velocity.y;
+			Engine.Frame();
+			if (body.velocity.y != before) turns++;
+			body.transform.position += (Vector3)(body.velocity * 0.02f);
+			Assert.InRange(body.transform.position.y, -2.031f, 1.981f);
+		}
+		Assert.True(turns >= 6);
+	}
 }
