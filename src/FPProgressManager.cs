@@ -348,11 +348,28 @@ public class FPProgressManager : SingletonMonoBehaviour<FPProgressManager> {
 	private bool isAdBannerShowingBtm;
 	private bool isAdBannerShowingTop;
 	
-	/// <summary>
-	/// Top banner requests are shown at the bottom.
-	/// </summary>
 	public void ShowAdBannerTop() {
-		ShowAdBannerBtm();
+		if (FPProgressManager.singleton.isPremiumUser) {
+			return;
+		}
+		
+		if (!isAdInit) {
+			InitAd();
+			if (!isAdInit) {
+				return;
+			}
+		}
+		
+		if (isAdBannerShowingTop) {
+			return;
+		}
+		
+		if (isAdBannerShowingBtm) {
+			HideAdBanner();
+		}
+		
+		isAdBannerShowingTop = true;
+		AdMob.createBanner(AdMobBanner.BANNER, AdMobLocation.Top);
 	}
 	
 	public void ShowAdBannerBtm() {

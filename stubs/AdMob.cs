@@ -8,6 +8,7 @@ public enum AdMobBanner {
 }
 
 public enum AdMobLocation {
+	Top,
 	Bottom
 }
 

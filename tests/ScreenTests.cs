@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -47,12 +48,20 @@ public class ScreenTests : GameTest {
 	[Fact]
 	public void SettingsShowTheBannerTheDebugButtonsNavigateAndTheFpsTextStartsEmpty() {
 		Boot();
-		Load("MainPageSetting", name => Make<FPPageSetting>("Setting"));
+		FPProgressManager.IsFirstStart();
+		FPProgressManager.SetTutorialDone();
+		Load("MainPageSetting", name => {
+			if (name == "MainPageSetting") Make<FPPageSetting>("Setting");
+			if (name == "Main") Make<FPScreenMain>("Scripts", "Scripts").titleSprite = Make<tk2dSprite>("Title");
+			if (name == "MainLoading") Make<FPMainLoading>("Loading");
+		});
 		Engine.Frame();
-		Assert.Contains("Ads: banner shown at Bottom", Said);
+		Assert.Equal(new[] { "Ads: banner shown at Top" }, Said.Split('\n').Where(line => line.StartsWith("Ads: banner shown")));
+		int settings = Said.Length;
 		Find<FPPageSetting>("Setting").BackBtnPressed();
-		Engine.Run(1f);
+		Engine.Run(2.5f);
 		Assert.Equal("Main", Application.loadedLevelName);
+		Assert.Contains("Ads: banner hidden\nAds: banner shown at Bottom", Said.Substring(settings).Replace("\r", ""));
 
 		Load("Level01", name => {
 			Make<FPDebugBack>("Back");

@@ -127,13 +127,14 @@ public class StoreTests : GameTest {
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		Engine.Run(5f);
 		ads.ShowAdBannerBtm();
-		ads.ShowAdBannerTop();
+		ads.ShowAdBannerBtm();
 		Assert.Equal(1, Count(Said, "Ads: banner shown at Bottom"));
-		ads.HideAdBanner();
 		ads.ShowAdBannerTop();
+		ads.ShowAdBannerTop();
+		Assert.Equal(1, Count(Said, "Ads: banner shown at Top"));
 		Engine.Pause(true);
 		ads.ShowAdBannerBtm();
-		Assert.Equal(3, Count(Said, "Ads: banner shown at Bottom"));
+		Assert.Equal(2, Count(Said, "Ads: banner shown at Bottom"));
 		Assert.Equal(1, Count(Said, "Ads: banner hidden"));
 
 		Engine.Frame();
@@ -148,7 +149,7 @@ public class StoreTests : GameTest {
 		ads.ShowAdBannerBtm();
 		FPProgressManager.DisplayFullAd();
 		Engine.Run(0.1f);
-		Assert.Equal(3, Count(Said, "Ads: banner shown at Bottom"));
+		Assert.Equal(2, Count(Said, "Ads: banner shown at Bottom"));
 		Assert.Equal(2, Count(Said, "Ads: interstitial shown"));
 	}
 
