@@ -9,8 +9,8 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test is a fresh program on a fresh folder holding the save folder and the server's file; what the stand-ins say on the console is
-/// kept for the test to read.
+/// Each test is a fresh program on a fresh folder holding the save folder and the server's file;
+/// what the stand-ins say on the console is kept for the test to read.
 /// </summary>
 public abstract class GameTest : IDisposable {
 	readonly StringWriter console = new StringWriter();
@@ -83,6 +83,17 @@ public abstract class GameTest : IDisposable {
 		T component = Host.Child<T>(null, name);
 		component.tag = tag;
 		return component;
+	}
+
+	/// <summary>The main menu and the loading scene it passes through.</summary>
+	protected static void MenuScenes(string name) {
+		if (name == "Main") {
+			FPScreenMain main = Make<FPScreenMain>("Scripts", "Scripts");
+			main.titleSprite = Make<tk2dSprite>("Title");
+			main.titleSprite.color = new Color(1f, 1f, 1f, 0f);
+		} else if (name == "MainLoading") {
+			Make<FPMainLoading>("Loading");
+		}
 	}
 
 	/// <summary>A card with an object for each of its texts, groups, locks and its text input.</summary>

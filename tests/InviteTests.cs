@@ -221,10 +221,7 @@ public class InviteTests : GameTest {
 		Boot();
 		Engine.Run(1f);
 		string code = FPInviteData.GetInviteCode();
-		Load("Main", name => {
-			if (name == "Main") Make<FPScreenMain>("Scripts", "Scripts").titleSprite = Make<tk2dSprite>("Title");
-			if (name == "MainLoading") Make<FPMainLoading>("Loading");
-		});
+		Load("Main", MenuScenes);
 		Engine.Run(1.2f);
 		Assert.Contains("showDialog(\"Would you like to share your invite code " + code + " with friends?\", [Later, PromptInviteCancel, Scripts], [Yes, PromptInviteOK, Scripts], [])", Said);
 		Assert.InRange(FPCommonUtil.DateTimeToUnixTimestamp(System.DateTime.Now) - ES2.Load<double>("lastPromptTime"), 0, 5);

@@ -7,16 +7,6 @@ using Status = FPGroupData.FPGroupStatus;
 /// <summary>The boot scene's managers and the main menu.</summary>
 public class MenuTests : GameTest {
 
-	static void MenuScenes(string name) {
-		if (name == "Main") {
-			FPScreenMain main = Make<FPScreenMain>("Scripts", "Scripts");
-			main.titleSprite = Make<tk2dSprite>("Title");
-			main.titleSprite.color = new Color(1f, 1f, 1f, 0f);
-		} else if (name == "MainLoading") {
-			Make<FPMainLoading>("Loading");
-		}
-	}
-
 	static int Transitions(string said) {
 		return said.Split('\n').Count(l => l.StartsWith("StartLevelTransition1"));
 	}

@@ -52,8 +52,7 @@ public class ScreenTests : GameTest {
 		FPProgressManager.SetTutorialDone();
 		Load("MainPageSetting", name => {
 			if (name == "MainPageSetting") Make<FPPageSetting>("Setting");
-			if (name == "Main") Make<FPScreenMain>("Scripts", "Scripts").titleSprite = Make<tk2dSprite>("Title");
-			if (name == "MainLoading") Make<FPMainLoading>("Loading");
+			MenuScenes(name);
 		});
 		Engine.Frame();
 		Assert.Equal(new[] { "Ads: banner shown at Top" }, Said.Split('\n').Where(line => line.StartsWith("Ads: banner shown")));
@@ -61,7 +60,7 @@ public class ScreenTests : GameTest {
 		Find<FPPageSetting>("Setting").BackBtnPressed();
 		Engine.Run(2.5f);
 		Assert.Equal("Main", Application.loadedLevelName);
-		Assert.Contains("Ads: banner hidden\nAds: banner shown at Bottom", Said.Substring(settings).Replace("\r", ""));
+		Assert.Contains("Ads: banner hidden\nAds: banner shown at Bottom", Said.Substring(settings));
 
 		Load("Level01", name => {
 			Make<FPDebugBack>("Back");
