@@ -1,6 +1,7 @@
 // Stand-in for the engine's device side (UnityEngine): a plain stand-in. The host puts touches on
 // the screen through Input.SetTouch; the screen is 1024 x 768 unless the host sets another, its
-// density is the host's; GUI buttons answer a touch inside them; gizmos, sound clips and the Android bridge say what they would do.
+// density is the host's; GUI buttons answer a touch inside them; gizmos, sound clips and the
+// Android bridge say what they would do.
 using System;
 using System.Collections.Generic;
 using System.Linq;

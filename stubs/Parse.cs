@@ -1,8 +1,8 @@
 // Stand-in for the Parse cloud SDK: a working client over a plain stand-in of the game's server, a
 // store with one table per class name, kept in one JSON file beside the device's save folder so that
-// it outlives the program. Calls fault with ConnectionFailed while the
-// network is NotReachable, and a query with no match faults with ObjectNotFound. Lists come back as
-// IList<object>, as the SDK gives them.
+// it outlives the program. Calls fault with ConnectionFailed while the network is NotReachable, and
+// a query with no match faults with ObjectNotFound. Lists come back as IList<object>, as the SDK
+// gives them.
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
