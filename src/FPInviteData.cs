@@ -365,45 +365,6 @@ public class FPInviteData:SingletonMonoBehaviour<FPInviteData>
 
 		if (queryTask.IsCanceled) {
 			//INTERUPTED
-			updateInviteDataResult = FetchInviteCodeResult.ConnectionFail;
-		} else if (queryTask.IsFaulted) {
-			foreach (var e in queryTask.Exception.InnerExceptions) {
-				ParseException parseException = (ParseException)e;
-				if (parseException.Code == ParseException.ErrorCode.ObjectNotFound) {
-					updateInviteDataResult = FetchInviteCodeResult.NotFound;
-					break;
-				} else {
-					if (parseException.Code == ParseException.ErrorCode.ConnectionFailed) {
-						updateInviteDataResult = FetchInviteCodeResult.ConnectionFail;
-						break;
-					} else {
-						updateInviteDataResult = FetchInviteCodeResult.UnknownError;
-						break;
-					}
-				}
-			}
-		} else {
-			// QUERY: SUCCESS
-			inviteDataObj = queryTask.Result; //DOWNLOAD FROM CLOUD
-			UpdateObjectFromServer ();
-			updateInviteDataResult = FetchInviteCodeResult.Success;
-		}
-		currentState = InviteState.UpdateLatestFromCloud_Done; //lol hard coded
-	}
-
-	private IEnumerator UpdateInviteDataFromCloud ()
-	{
-		// CALLED BY: UPDATE - UPDATE INVITEDATA START
-		// MODIFY: UPDATE_INVITECODE_RESULT
-		updateInviteDataResult = FetchInviteCodeResult.None;
-		var query = ParseObject.GetQuery ("InviteData")
-                    .WhereEqualTo ("invitecode", inviteCode); //PRIMARY KEY
-		var queryTask = query.FirstAsync ();
-		while (!queryTask.IsCompleted)
-			yield return null;
-
-		if (queryTask.IsCanceled) {
-			//INTERUPTED
 			fetchInviteResult = FetchInviteCodeResult.ConnectionFail;
 		} else if (queryTask.IsFaulted) {
 			foreach (var e in queryTask.Exception.InnerExceptions) {
@@ -422,11 +383,50 @@ public class FPInviteData:SingletonMonoBehaviour<FPInviteData>
 				}
 			}
 		} else {
+			// QUERY: SUCCESS
 			inviteDataObj = queryTask.Result; //DOWNLOAD FROM CLOUD
 			UpdateObjectFromServer ();
 			fetchInviteResult = FetchInviteCodeResult.Success;
 		}
 		currentState = InviteState.FetchInviteCodeInCloud_Done; //lol hard coded
+	}
+
+	private IEnumerator UpdateInviteDataFromCloud ()
+	{
+		// CALLED BY: UPDATE - UPDATE INVITEDATA START
+		// MODIFY: UPDATE_INVITECODE_RESULT
+		updateInviteDataResult = FetchInviteCodeResult.None;
+		var query = ParseObject.GetQuery ("InviteData")
+                    .WhereEqualTo ("invitecode", inviteCode); //PRIMARY KEY
+		var queryTask = query.FirstAsync ();
+		while (!queryTask.IsCompleted)
+			yield return null;
+
+		if (queryTask.IsCanceled) {
+			//INTERUPTED
+			updateInviteDataResult = FetchInviteCodeResult.ConnectionFail;
+		} else if (queryTask.IsFaulted) {
+			foreach (var e in queryTask.Exception.InnerExceptions) {
+				ParseException parseException = (ParseException)e;
+				if (parseException.Code == ParseException.ErrorCode.ObjectNotFound) {
+					updateInviteDataResult = FetchInviteCodeResult.NotFound;
+					break;
+				} else {
+					if (parseException.Code == ParseException.ErrorCode.ConnectionFailed) {
+						updateInviteDataResult = FetchInviteCodeResult.ConnectionFail;
+						break;
+					} else {
+						updateInviteDataResult = FetchInviteCodeResult.UnknownError;
+						break;
+					}
+				}
+			}
+		} else {
+			inviteDataObj = queryTask.Result; //DOWNLOAD FROM CLOUD
+			UpdateObjectFromServer ();
+			updateInviteDataResult = FetchInviteCodeResult.Success;
+		}
+		currentState = InviteState.UpdateLatestFromCloud_Done; //lol hard coded
 	}
 
 	public static void TrySubmitInviteeCode ()

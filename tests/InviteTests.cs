@@ -53,6 +53,8 @@ public class InviteTests : GameTest {
 		Engine.Run(1f);
 		string code = FPInviteData.GetInviteCode();
 		Assert.Matches("^[0-9a-z]{7}$", code);
+		Assert.Contains("Fetch invite code NOT FOUND", Said);
+		Assert.DoesNotContain("Update lates from cloud", Said);
 		Assert.Equal(code, ES2.Load<string>("invitecode"));
 		Assert.Equal(SystemInfo.deviceUniqueIdentifier, OnServer(code).Get<string>("uniqueid"));
 		Friend("friend1", code);
