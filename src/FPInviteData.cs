@@ -300,6 +300,7 @@ public class FPInviteData:SingletonMonoBehaviour<FPInviteData>
 			break;
 		case InviteState.UpdateLatestFromCloud_Start:
 			Debug.Log ("Update lates from cloud START");
+			currentRetry = 0;
 			currentState = InviteState.UpdateLatestFromCloud_Update;
 			StartCoroutine (UpdateInviteDataFromCloud ());
 			break;

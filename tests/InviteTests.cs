@@ -82,6 +82,10 @@ public class InviteTests : GameTest {
 		Assert.Equal("-", card.textInviteCode.text);
 		Assert.Equal("Check your connection and reload.", card.description.text);
 		Assert.True(card.btnReload.gameObject.activeSelf && !card.btnInvite.gameObject.activeSelf);
+		int gaveUp = Said.Length;
+		FPInviteData.singleton.hasInternet = true;
+		Engine.Run(0.1f);
+		Assert.Contains("Update lates from cloud FAIl - retring", Said.Substring(gaveUp));
 
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		card.Reload();
