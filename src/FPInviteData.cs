@@ -457,6 +457,13 @@ public class FPInviteData:SingletonMonoBehaviour<FPInviteData>
 			yield break;
 		}
 
+		// The player's own record is needed to save the friend's code on it.
+		if (inviteDataObj == null) {
+			submitInviteeResult = SubmitInviteeResult.ConnectionFail;
+			currentState = InviteState.SubmitInviteeCode_Done;
+			yield break;
+		}
+
 		var query = ParseObject.GetQuery ("InviteData")
                     .WhereEqualTo ("invitecode", inviteCodeToSubmit); //PRIMARY KEY
 		var queryTask = query.FirstAsync ();

@@ -65,6 +65,13 @@ public class InviteTests : GameTest {
 		Assert.Equal(code, FPInviteData.GetInviteCode());
 		Assert.Equal(0, FPInviteData.GetInvitedCount());
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		FPInviteData.SubmitInviteeResult result = FPInviteData.SubmitInviteeResult.None;
+		FPInviteData.singleton.onSubmitInviteeCodeDone += r => result = r;
+		FPInviteData.singleton.inviteCodeToSubmit = "friend1";
+		FPInviteData.TrySubmitInviteeCode();
+		Engine.Run(0.2f);
+		Assert.Equal(FPInviteData.SubmitInviteeResult.ConnectionFail, result);
+		Assert.Empty(OnServer("friend1").Get<IList<object>>("invitedcodes"));
 		Engine.Run(6f);
 		Assert.Equal(1, FPInviteData.GetInvitedCount());
 		Assert.Equal(code, FPInviteData.GetInviteCode());
