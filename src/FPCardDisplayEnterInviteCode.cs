@@ -77,10 +77,10 @@ public class FPCardDisplayEnterInviteCode : FPCardDisplay
 		
 		string code = textInput.Text;
 		FPInviteData.singleton.inviteCodeToSubmit = code;
-		FPInviteData.TrySubmitInviteeCode();
-		// The status is set after TrySubmitInviteeCode returns, so a callback that runs during
-		// that call is replaced by submitting.
+		// The status is set and shown before the request, so the result replaces it.
 		submitStatus = SubmitStatus.submitting;
+		UpdateDisplay();
+		FPInviteData.TrySubmitInviteeCode();
 	}
 	
 	public void CancelSubmitInviteCode()

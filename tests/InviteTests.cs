@@ -120,6 +120,7 @@ public class InviteTests : GameTest {
 			if (i == 3) Application.internetReachability = NetworkReachability.NotReachable;
 			card.textInput.Text = codes[i];
 			card.SubmitInviteCode();
+			Assert.Equal("Submitting...", card.textSubMessage.text);
 			Engine.Run(0.2f);
 			Assert.Equal(messages[i], card.textSubMessage.text);
 			Assert.True(card.groupNotDone.gameObject.activeSelf && !card.groupDone.gameObject.activeSelf);
