@@ -43,7 +43,8 @@ public class FPAnimateSpawner : MonoBehaviour {
 
 		// Both circle tweens start together after delay and reach the arrow's colour at full alpha
 		// over 0.6 seconds.
-		ballEnter.Insert(timeCircleIn + delay, HOTween.To(circleSprite.color, timeCircleDuration, new TweenParms().Prop("color", new Color(originalColor.r,originalColor.g, originalColor.b, 1)).Ease(EaseType.EaseOutQuad)));
-		ballEnter.Insert(timeCircleIn + delay, HOTween.To(circleFillSprite.color, timeCircleDuration, new TweenParms().Prop("color", new Color(originalColor.r,originalColor.g, originalColor.b, 1)).Ease(EaseType.EaseOutQuad)));
+		ballEnter.Insert(timeCircleIn + delay, HOTween.To(circleSprite, timeCircleDuration, new TweenParms().Prop("color", new Color(originalColor.r,originalColor.g, originalColor.b, 1)).Ease(EaseType.EaseOutQuad)));
+		ballEnter.Insert(timeCircleIn + delay, HOTween.To(circleFillSprite, timeCircleDuration, new TweenParms().Prop("color", new Color(originalColor.r,originalColor.g, originalColor.b, 1)).Ease(EaseType.EaseOutQuad)));
+		ballEnter.Play();
 	}
 }

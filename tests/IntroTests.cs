@@ -82,6 +82,11 @@ public class IntroTests : GameTest {
 		FPAnimateSpawner animate = Make<FPAnimateSpawner>("Animate");
 		animate.arrow = spawner.spriteArrow.transform;
 		animate.arrowFill = spawner.spriteArrowFill.transform;
+		animate.circle = Make<Transform>("AnimateCircle");
+		animate.circleFill = Make<Transform>("AnimateCircleFill");
+		tk2dSprite circle = animate.circle.gameObject.AddComponent<tk2dSprite>();
+		animate.circleFill.gameObject.AddComponent<tk2dSprite>();
+		circle.color = new Color(1f, 1f, 1f, 0f);
 		spawner.spriteArrow.color = new Color(0.2f, 0.4f, 0.6f, 1f);
 
 		goal.scale = goalText.scale = 0.5f;
@@ -99,6 +104,14 @@ public class IntroTests : GameTest {
 		Assert.Equal(1.5f, spawner.spriteArrowFill.transform.localPosition.x);
 		Assert.Equal(45f, view.arrowPivot.localEulerAngles.z, 3);
 		Assert.Equal(0.4f, animate.originalColor.g);
+
+		animate.PlayEnterAnimation(0.2f);
+		Engine.Run(0.1f);
+		Assert.Equal(0f, circle.color.a);
+		Engine.Run(0.8f);
+		Assert.Equal(0.6f, circle.color.b, 3);
+		Assert.Equal(1f, circle.color.a, 3);
+		Assert.Equal(1f, animate.circleFill.GetComponent<tk2dSprite>().color.a, 3);
 	}
 
 	[Fact]
