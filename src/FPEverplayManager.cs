@@ -60,7 +60,7 @@ public class FPEverplayManager : MonoBehaviour {
 		}
 	}
 	
-	private void Destroy(){
+	void OnDestroy(){
 		
 		if(!SingletonMonoBehaviour<FPProgressManager>.singleton.everplayEnabled){
 			return;

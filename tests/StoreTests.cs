@@ -173,5 +173,12 @@ public class StoreTests : GameTest {
 		menu.GetComponent<FPMenu>().ShowEverplay();
 		Engine.Run(0.3f);
 		Assert.Contains("Replay: opening /feed/game", Said);
+
+		FPProgressManager.singleton.everplayEnabled = true;
+		Load("Level01", Host.Level);
+		Engine.Frame();
+		Assert.Contains("Replay: recording\n", Said);
+		Load("Main", name => { });
+		Assert.Contains("Replay: recording stopped", Said);
 	}
 }
