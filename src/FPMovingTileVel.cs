@@ -37,7 +37,7 @@ public class FPMovingTileVel : MonoBehaviour {
 	}
 	
 	void FixedUpdate() {
-		float distance = Vector3.Distance (movingTile.position, targetPoint);
+		float distance = Mathf.Abs (movingTile.position.y - targetPoint.y);
 		float step = speed * Time.deltaTime / distance;
 		
 		// Reversal triggers once this step reaches the point, so no speed passes it.

@@ -97,11 +97,11 @@ public class LevelObjectsTests : GameTest {
 	}
 
 	[Fact]
-	public void AFastVelocityTileTurnsAtWaypointsOffItsStepGrid() {
+	public void AFastVelocityTileTurnsAtWaypointsOffItsStepGridAndBesideItsPath() {
 		FPMovingTileVel tile = Make<FPMovingTileVel>("MovingVel");
 		tile.speed = 6f;
-		tile.wayPoint1 = At("Top", 0f, 1.98f);
-		tile.wayPoint2 = At("Bottom", 0f, -2.03f);
+		tile.wayPoint1 = At("Top", 0.5f, 1.98f);
+		tile.wayPoint2 = At("Bottom", 0.5f, -2.03f);
 		Rigidbody2D body = Body("VelTile", new Vector2());
 		tile.movingTile = body.transform;
 		int turns = 0;
