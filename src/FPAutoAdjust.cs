@@ -70,9 +70,7 @@ public class FPAutoAdjust : MonoBehaviour {
 					
 			Vector2 dim = tiledSprite.dimensions;
 			dim.x = dimensions.x;
-			Vector3 scale = baseSprite.scale;
-			scale.x = dim.x;
-			tiledSprite.scale = scale;
+			tiledSprite.dimensions = dim;
 		}
 		else if(baseSprite)
 		{
@@ -95,9 +93,7 @@ public class FPAutoAdjust : MonoBehaviour {
 		{
 			Vector2 dim = tiledSprite.dimensions;
 			dim.y = tk2dCamera.Instance.nativeResolutionHeight;
-			Vector3 scale = baseSprite.scale;
-			scale.y = dim.y;
-			tiledSprite.scale = scale;
+			tiledSprite.dimensions = dim;
 		}
 		else if (baseSprite)
 		{

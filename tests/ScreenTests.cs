@@ -14,7 +14,7 @@ public class ScreenTests : GameTest {
 		fit.transform.position = new Vector3(3f, 3f, 0f);
 		FPAutoAdjust tiled = Make<FPAutoAdjust>("Tiled");
 		tiled.gameObject.AddComponent<tk2dTiledSprite>();
-		tiled.fitWidth = true;
+		tiled.fitWidth = tiled.fitHeight = true;
 		FPAutoAdjust offset = Make<FPAutoAdjust>("Offset");
 		offset.shouldOffsetX = offset.shouldOffsetY = true;
 		offset.offsetXPercent = 0.25f;
@@ -35,7 +35,9 @@ public class ScreenTests : GameTest {
 
 		Assert.Equal(new Vector3(13.632f, 7.68f, 0f), fit.GetComponent<tk2dSprite>().scale);
 		Assert.Equal(new Vector3(), fit.transform.position);
-		Assert.Equal(1363.2f, tiled.GetComponent<tk2dTiledSprite>().scale.x, 2);
+		Assert.Equal(1363.2f, tiled.GetComponent<tk2dTiledSprite>().dimensions.x, 2);
+		Assert.Equal(768f, tiled.GetComponent<tk2dTiledSprite>().dimensions.y);
+		Assert.Equal(new Vector3(1f, 1f, 1f), tiled.GetComponent<tk2dTiledSprite>().scale);
 		Assert.Equal(new Vector3(341.8f, -383f, 0f), offset.transform.position);
 		Assert.Equal(new Vector3(0f, -4.09f, 0f), bounds.transformBoundsBtm.position);
 		Assert.Equal(new Vector3(0f, 4.09f, 0f), bounds.transformBoundsTop.position);
