@@ -123,6 +123,7 @@ public class FPScreenMain : MonoBehaviour
 	public void RewardButtonPressed()
 	{
         if (pressedButton) return;
+        pressedButton = true;
 		FPSceneManager.TransitionToLevel("MainInvitepage");
 	}
 

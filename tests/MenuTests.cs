@@ -72,7 +72,7 @@ public class MenuTests : GameTest {
 	}
 
 	[Fact]
-	public void TheMainMenuButtonsOpenTheirPagesAndPlayAndSettingsTakeOnePress() {
+	public void TheMainMenuButtonsOpenTheirPagesAndPlaySettingsAndRewardTakeOnePress() {
 		Boot();
 		FPProgressManager.IsFirstStart();
 		FPProgressManager.SetTutorialDone();
@@ -88,7 +88,7 @@ public class MenuTests : GameTest {
 			if (i == 0) main.SendMessage("RewardButtonPressed");
 			Engine.Run(1f);
 			Assert.Equal(pages[i], Application.loadedLevelName);
-			Assert.Equal(i < 2 ? 1 : 2, Transitions(Said) - before);
+			Assert.Equal(i < 3 ? 1 : 2, Transitions(Said) - before);
 		}
 		Load("Main", MenuScenes);
 		Engine.Frame();
