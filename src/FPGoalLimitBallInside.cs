@@ -35,9 +35,9 @@ public class FPGoalLimitBallInside : MonoBehaviour {
 		
 		ballsInGoalCount++;
 		
-		// Above maxBalls, later balls are deactivated to cap active objects but still count toward
-		// completion.
-		if(myBalls.Count > maxBalls){
+		// Once maxBalls are kept, later balls are deactivated to cap active objects but still count
+		// toward completion.
+		if(myBalls.Count >= maxBalls){
 			ball.gameObject.SetActive(false);
 		} else {
 			myBalls.Add(ball);	

@@ -259,6 +259,7 @@ public class FPLevelManager : MonoBehaviour {
 		if (sfxWin == null) {
 			sfxWin = SoundManager.LoadFromGroup("levelWin");
 		}
+		SoundManager.PlaySFX(sfxWin);
 	}
 
 	void PlaySFXBallEnterGoal() {
@@ -268,6 +269,7 @@ public class FPLevelManager : MonoBehaviour {
 		if (pitch > 4.0f) {
 			pitch = 4.0f;
 		}
+		SoundManager.PlaySFX(sfxGoal, 1f, pitch);
 	}
 
 	/// <summary>

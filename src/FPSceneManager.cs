@@ -324,7 +324,7 @@ public class FPSceneManager : SingletonMonoBehaviour<FPSceneManager>
 		float delta = endLoadTime - startLoadTime;
 		// Waits out the rest of the fade-in: with a 0.5 s fade and a 0.2 s load, it waits 0.3 s.
 		float deltaDuration = duration - delta;
-		if (duration > 0) {
+		if (deltaDuration > 0) {
 			yield return new WaitForSeconds(deltaDuration);
 		}
 

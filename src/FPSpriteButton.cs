@@ -179,7 +179,7 @@ public class FPSpriteButton : MonoBehaviour {
             if (originalScale.x == 999f) {
                 originalScale = sprite.scale;
             }
-            Vector3 scaleUp = sprite.scale * 1.2f;
+            Vector3 scaleUp = originalScale * 1.2f;
 
             Holoville.HOTween.HOTween.To(sprite, animationDuration, "scale", scaleUp);
 

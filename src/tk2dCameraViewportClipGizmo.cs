@@ -14,7 +14,7 @@ public class tk2dCameraViewportClipGizmo : MonoBehaviour
 		if (camera != null)
 		{
 			Gizmos.color = color;
-			Gizmos.DrawWireCube(camera.transform.position, new Vector3(tk2dCamera.Instance.ScreenExtents.width, tk2dCamera.Instance.ScreenExtents.height, 1f));
+			Gizmos.DrawWireCube(camera.transform.position, new Vector3(camera.ScreenExtents.width, camera.ScreenExtents.height, 1f));
 			
 			Gizmos.color = Color.red;
 			Gizmos.DrawWireCube(camera.transform.position, new Vector3(10.24f, 7.68f, 1.0f));
