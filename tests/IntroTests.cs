@@ -82,10 +82,9 @@ public class IntroTests : GameTest {
 		FPAnimateSpawner animate = Make<FPAnimateSpawner>("Animate");
 		animate.arrow = spawner.spriteArrow.transform;
 		animate.arrowFill = spawner.spriteArrowFill.transform;
-		animate.circle = Make<Transform>("AnimateCircle");
-		animate.circleFill = Make<Transform>("AnimateCircleFill");
-		tk2dSprite circle = animate.circle.gameObject.AddComponent<tk2dSprite>();
-		animate.circleFill.gameObject.AddComponent<tk2dSprite>();
+		tk2dSprite circle = Make<tk2dSprite>("AnimateCircle");
+		animate.circle = circle.transform;
+		animate.circleFill = Make<tk2dSprite>("AnimateCircleFill").transform;
 		circle.color = new Color(1f, 1f, 1f, 0f);
 		spawner.spriteArrow.color = new Color(0.2f, 0.4f, 0.6f, 1f);
 
