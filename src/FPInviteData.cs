@@ -665,8 +665,7 @@ public class FPInviteData:SingletonMonoBehaviour<FPInviteData>
 
 	private string GetUniqueDeviceId ()
 	{
-		string deviceId = SystemInfo.deviceUniqueIdentifier;
-		return deviceId;
+		return SystemInfo.deviceUniqueIdentifier;
 	}
 	#endregion
 
@@ -690,8 +689,7 @@ public class FPInviteData:SingletonMonoBehaviour<FPInviteData>
 	#region KEYCHAIN
 	private string GetPersistentInviteCode ()
 	{
-		string text = string.Empty;
-		return text;
+		return string.Empty;
 	}
 
 	private void SavePersistentInviteCode (string text)

@@ -322,8 +322,7 @@ public class FPProgressManager : SingletonMonoBehaviour<FPProgressManager> {
 			return string.Empty;
 		}
 		
-		string result = ES2.Load<string>("prefLang");
-		return result;
+		return ES2.Load<string>("prefLang");
 	}
 	
 	public static void SetPrefferedLang(string lang) {

@@ -164,17 +164,14 @@ public class FPSceneManager : SingletonMonoBehaviour<FPSceneManager>
 	
 	public static FPLevelData GetLevelDataByName(string name)
 	{
-		FPLevelData data = singleton.levelDataDict[name];
-		return data;
+		return singleton.levelDataDict[name];
 	}
 	
 	public static FPLevelData GetLevelDataByIndex(int index)
 	{
 
 		string levelName = singleton.levelOrders[index];
-		FPLevelData data = singleton.levelDataDict[levelName];
-
-		return data;
+		return singleton.levelDataDict[levelName];
 	}
 	
 	/// <summary>

@@ -17,13 +17,11 @@ public class NativeApple : MonoBehaviour {
 	private static bool isAndroidNativeInit = false;
 
 	private static int Pow2(int x){
-		int return_data=0;
-		return return_data;
+		return 0;
 	}
 
 	private static string HelloWorldString(){
-		string return_data=string.Empty;
-		return return_data;
+		return string.Empty;
 	}
 
 	/// <summary>
@@ -34,8 +32,7 @@ public class NativeApple : MonoBehaviour {
 	}
 
 	private static string CombineStrings(string string1, string string2){
-		string return_data=string.Empty;
-		return return_data;
+		return string.Empty;
 	}
 
 	public static void ShareText(string text) {
@@ -62,8 +59,7 @@ public class NativeApple : MonoBehaviour {
 	}
 
 	public static string GetKeychainInviteCode (){
-		string invitecode = string.Empty;
-		return invitecode;
+		return string.Empty;
 	}
 	public static void ShowLoadingView (){
 		if (!isAndroidNativeInit) AndroidNativeInit();
