@@ -16,8 +16,6 @@ public class FPFingerAdjustSize : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		
-		tk2dCamera cam = tk2dCamera.Instance;
-		float pixelToUnit = cam.nativeResolutionHeight / cam.TargetResolution.y;
 		
 		
 		dpi = GetDeviceDPI();
@@ -25,7 +23,7 @@ public class FPFingerAdjustSize : MonoBehaviour {
 		pixelSize = touchSizeInch * GetDeviceDPI();
 		
 		// Example: 0.7 inch at 326 dpi is about 228 pixels before conversion to world units.
-		unitSize = pixelSize/FPCommonUtil.pixelPerMeter * FPCommonUtil.GetScreenScale() * 1f;
+		unitSize = pixelSize/FPCommonUtil.pixelPerMeter * FPCommonUtil.GetScreenScale();
 		
 		if(unitSize < minUnitSize){
 			

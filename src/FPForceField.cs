@@ -3,7 +3,7 @@ using System.Collections;
 
 public class FPForceField : MonoBehaviour {
 
-	public Vector3 velocityVector = (Vector2)new Vector2(0f,0f);
+	public Vector3 velocityVector = new Vector2(0f,0f);
 
 	// Use this for initialization
 	void Start () {		

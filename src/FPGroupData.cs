@@ -120,8 +120,7 @@ public class FPGroupData
 	{
 		// Groups that still lack stars keep their first level shut.
 		if (status == FPGroupStatus.Locked_Stars_Invite || status == FPGroupStatus.Locked_Stars) return;
-		int index  = indexStart;
-		FPLevelData levelData = FPSceneManager.GetLevelDataByIndex(index);
+		FPLevelData levelData = FPSceneManager.GetLevelDataByIndex(indexStart);
 		if(levelData != null)
 		{
 			levelData.Unlock();

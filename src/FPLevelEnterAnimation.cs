@@ -62,8 +62,7 @@ public class FPLevelEnterAnimation : MonoBehaviour {
 
 	IEnumerator ShowGUI(float delay){
 		yield return new WaitForSeconds(delay);
-		List<IHOTweenComponent> tweens = null;
-		tweens = HOTween.GetTweensById("enterGUI", true);
+		List<IHOTweenComponent> tweens = HOTween.GetTweensById("enterGUI", true);
 		
 		Debug.Log("ShowGUI: " + tweens.Count);
 		for(int i=0; i<tweens.Count; i++) {
@@ -126,8 +125,7 @@ public class FPLevelEnterAnimation : MonoBehaviour {
 
 	IEnumerator GoalEnterAnimation(float delay) {
 		yield return new WaitForSeconds (delay );
-		List<IHOTweenComponent> tweens = null;
-		tweens = HOTween.GetTweensById("GoalEnter", true);
+		List<IHOTweenComponent> tweens = HOTween.GetTweensById("GoalEnter", true);
 		for(int i=0; i<tweens.Count; i++) {
 			IHOTweenComponent tween = tweens[i];
 			tween.Restart();	
@@ -138,8 +136,7 @@ public class FPLevelEnterAnimation : MonoBehaviour {
 	IEnumerator SpawnerEnterAnimation(float delay) {
 		yield return new WaitForSeconds (delay );
 		
-		List<IHOTweenComponent> tweens = null;
-		tweens = HOTween.GetTweensById("SpawnerEnter", true);
+		List<IHOTweenComponent> tweens = HOTween.GetTweensById("SpawnerEnter", true);
 		for(int i=0; i<tweens.Count; i++) {
 			
 			IHOTweenComponent tween = tweens[i];

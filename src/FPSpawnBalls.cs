@@ -75,8 +75,7 @@ public class FPSpawnBalls : MonoBehaviour {
                 spawnDirection = spawnDirection / spawnDirection.magnitude;
             }
 
-            Transform ball = null;
-            ball = PoolManager.Pools["Balls"].Spawn(transformPrefabBall);
+            Transform ball = PoolManager.Pools["Balls"].Spawn(transformPrefabBall);
             ball.position = transformSpawnLocation.position;
             // Balls become children of the spawn location.
             ball.parent = transformSpawnLocation;
