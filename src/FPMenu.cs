@@ -95,14 +95,14 @@ public class FPMenu : BaseBehavior {
 		int levelIdx = FPSceneManager.GetLevelIndex (loadedLevelName);
 		// Number within the pack: if the pack starts at index 10, level index 12 gives 12 + 1 − 10
 		// = 3.
-		var groupNb = (levelIdx + 1) - groupData.indexStart;
+		var levelNumber = (levelIdx + 1) - groupData.indexStart;
 		// Pack titles are 1-based, except the fifth pack, which shows "S".
-		var level = groupData.groupId + 1;
-		var strLevel = string.Empty + level;
-		if (level == 5) {
-			strLevel = "S";
+		var packNumber = groupData.groupId + 1;
+		var strPackNumber = string.Empty + packNumber;
+		if (packNumber == 5) {
+			strPackNumber = "S";
 		}
-		var levelTitle = string.Empty + strLevel + "-" + groupNb;
+		var levelTitle = string.Empty + strPackNumber + "-" + levelNumber;
 		Debug.Log ("LevelTitle: " + levelTitle);
 
 		for (var i = 0; i < textLevels.Count; i++) {

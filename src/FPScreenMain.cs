@@ -44,9 +44,9 @@ public class FPScreenMain : MonoBehaviour
 			else
 			{
 				// Fades the title in by tweening only alpha to 1.
-				Color newPos = titleSprite.color;
-				newPos.a = 1f;
-                Holoville.HOTween.HOTween.To(titleSprite, 0.5f, "color", newPos);
+				Color newColor = titleSprite.color;
+				newColor.a = 1f;
+                Holoville.HOTween.HOTween.To(titleSprite, 0.5f, "color", newColor);
 
                 // The prompt waits for FPProgressManager to be ready; Update picks this flag up.
                 shouldCheckPromptInvite = true;

@@ -91,7 +91,7 @@ public class FPTouchPhysics : MonoBehaviour {
         SetFingerPhysicsAtPosition(new Vector3(9, 9, 99), gesture.fingerIndex);
     }
 
-    void SetFingerPhysicsAtPosition(Vector3 pixelPos, int index) {
+    void SetFingerPhysicsAtPosition(Vector3 worldPos, int index) {
         // In the editor with debugEditorMode, the colliders stay where they were placed.
         if (debugEditorMode && Application.isEditor) {
             return;
@@ -100,7 +100,7 @@ public class FPTouchPhysics : MonoBehaviour {
         // Only fingers 0 and 1 are tracked, and the list needs at least two entries.
         if (index > 1) return;
 
-        Vector3 wp = pixelPos;
+        Vector3 wp = worldPos;
 
         wp.z = 0;
         wp.x = wp.x - sizeScreenRes.x / 2.0f;
