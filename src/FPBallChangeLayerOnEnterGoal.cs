@@ -38,9 +38,9 @@ public class FPBallChangeLayerOnEnterGoal : MonoBehaviour {
 		
 		if(IsSpawnEnded())
 		{
-			bool val = GetComponent<FPBallCheckIdle>().isInsideGoal;
+			bool isInsideGoal = GetComponent<FPBallCheckIdle>().isInsideGoal;
 			// The guard keeps Update from starting a second coroutine every frame.
-			if(!val && !isCheckingInsideGoal)
+			if(!isInsideGoal && !isCheckingInsideGoal)
 			{
 				StartCoroutine(CheckInsideGoalAfterSpawnerEnds());
 				isCheckingInsideGoal = true;
@@ -71,8 +71,8 @@ public class FPBallChangeLayerOnEnterGoal : MonoBehaviour {
 			Rigidbody2D body = GetComponent<Rigidbody2D>();
 			// Squared speed, so the 0.2 threshold is a limit on speed squared: a speed of 0.4
 			// gives 0.16 and counts as not moving much.
-			float absVel = (body.velocity.x * body.velocity.x) + (body.velocity.y * body.velocity.y);
-			if(absVel < minSleepVelocity)
+			float speedSquared = (body.velocity.x * body.velocity.x) + (body.velocity.y * body.velocity.y);
+			if(speedSquared < minSleepVelocity)
 			{
 				GetComponent<FPBallCheckIdle>().isNotMovingMuch = true;
 			}

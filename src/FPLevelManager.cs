@@ -85,7 +85,7 @@ public class FPLevelManager : MonoBehaviour {
 		// finished.
 		if(IsSpawnEnded () && !isGameEnded && !isCheckingGameEnded) {
 			isCheckingGameEnded = true;
-			StartCoroutine(CheckIfGameEnded2());
+			StartCoroutine(CheckIfGameEndedByActiveBalls());
 		}
 		
 		CheckIfTouching ();
@@ -153,7 +153,7 @@ public class FPLevelManager : MonoBehaviour {
 	/// Polls every 0.3 s. Ends at once when no ball is active (after a 1.5 s wait), or after 15 s
 	/// without touch when fewer than 5 balls remain active.
 	/// </summary>
-	IEnumerator CheckIfGameEnded2() {
+	IEnumerator CheckIfGameEndedByActiveBalls() {
 		while(!isGameEnded) {
 			int activeBalls = ActiveBallsCount();
 			if(activeBalls == 0) {

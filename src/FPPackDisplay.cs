@@ -108,10 +108,10 @@ public class FPPackDisplay : MonoBehaviour
 		// Stars earned in this pack against the most it can give, e.g. "7/12".
 		textStarsEarned.text = string.Empty + numNow + "/" + numMax;
 		
-		int numForTotal1 = FPProgressManager.GetTotalStarsEarned();
-		int numForTotal2 = groupData.numberOfStarsRequired;
+		int numTotalEarned = FPProgressManager.GetTotalStarsEarned();
+		int numRequired = groupData.numberOfStarsRequired;
 		// Stars earned across all packs against what this pack needs, e.g. "20/30".
-		textStarsRequired.text = string.Empty + numForTotal1 + "/" + numForTotal2;
+		textStarsRequired.text = string.Empty + numTotalEarned + "/" + numRequired;
 		
 		int invitedCount = FPInviteData.GetInvitedCount();
 		// Only invites made after startInviteCount fill sprites. A count of zero or less leaves

@@ -228,22 +228,22 @@ public class FPSceneManager : SingletonMonoBehaviour<FPSceneManager>
 	/// </summary>
 	public static string GetNextLevelName(string currentLevelName)
 	{
-		int checklevel = -1;
+		int levelIndex = -1;
 		for (int i = 0; i < singleton.levelOrders.Count; i++) 
 		{
 			string levelName = singleton.levelOrders[i];
 			if (levelName.Equals(currentLevelName))
 			{
-				checklevel = i;
+				levelIndex = i;
 				break;
 			}
 		}
 		
-		if (checklevel == -1)
+		if (levelIndex == -1)
 		{
 			return null;
 		}
-		int nextLevel = checklevel+1 < singleton.levelOrders.Count ? checklevel+1 : singleton.levelOrders.Count - 1;
+		int nextLevel = levelIndex+1 < singleton.levelOrders.Count ? levelIndex+1 : singleton.levelOrders.Count - 1;
 		return singleton.levelOrders[nextLevel];
 	}
 	
@@ -252,18 +252,18 @@ public class FPSceneManager : SingletonMonoBehaviour<FPSceneManager>
 	/// </summary>
 	public static int GetLevelIndex(string levelName)
 	{
-		int checklevel = -1;
+		int levelIndex = -1;
 		for (int i = 0; i < singleton.levelOrders.Count; i++) 
 		{
 			string tempLevelName = singleton.levelOrders[i];
 			if (tempLevelName.Equals(levelName))
 			{
-				checklevel = i;
+				levelIndex = i;
 				break;
 			}
 		}
 		
-		return checklevel;
+		return levelIndex;
 	}
 	
 	#endregion

@@ -81,8 +81,8 @@ public class FPSpriteButton : MonoBehaviour {
         EasyTouch.On_TouchUp -= HandleOn_TouchUp;
     }
 
-    float timeStart = 0;
-    float timeStart2 = 0;
+    float timePressStart = 0;
+    float timeReleaseStart = 0;
     
     void HandleOn_TouchStart(Gesture gesture)
     {
@@ -159,12 +159,12 @@ public class FPSpriteButton : MonoBehaviour {
     {
         // If the release animation ran recently, wait for it to finish first. Started 0.01 s ago
         // gives 0.04 - 0.01 + 0.05 = 0.08 s.
-        if (timeStart2 != 0) {
-            float deltaTime = Time.realtimeSinceStartup - timeStart2;
+        if (timeReleaseStart != 0) {
+            float deltaTime = Time.realtimeSinceStartup - timeReleaseStart;
             yield return new WaitForSeconds(animationDuration - deltaTime + 0.05f);
        }
         
-        timeStart = Time.realtimeSinceStartup;
+        timePressStart = Time.realtimeSinceStartup;
         
         if (useAltMethod) {
             if (originalScale.x == 999f) {
@@ -210,7 +210,7 @@ public class FPSpriteButton : MonoBehaviour {
     IEnumerator OnButtonTouchUpInside()
     {
         // Holds the pressed look for at least animationDuration plus 0.05 s from touch start.
-        float deltaTime = Time.realtimeSinceStartup - timeStart;
+        float deltaTime = Time.realtimeSinceStartup - timePressStart;
         
         if (messageTarget != null && messageString != null) {
             // The click plays only for buttons that will send a message.
@@ -219,7 +219,7 @@ public class FPSpriteButton : MonoBehaviour {
 
         yield return new WaitForSeconds(animationDuration - deltaTime + 0.05f);
 
-        timeStart2 = Time.realtimeSinceStartup;
+        timeReleaseStart = Time.realtimeSinceStartup;
         if (useAltMethod) {
             Holoville.HOTween.HOTween.To(childSprites, animationDuration, "localScale", new Vector3(originalScale.x, originalScale.y, childSprites.localScale.z));
         }
@@ -268,7 +268,7 @@ public class FPSpriteButton : MonoBehaviour {
     /// </summary>
     IEnumerator OnButtonTouchUpOutside()
     {
-        float deltaTime = Time.realtimeSinceStartup - timeStart;
+        float deltaTime = Time.realtimeSinceStartup - timePressStart;
         yield return new WaitForSeconds(animationDuration - deltaTime + 0.05f);
 
         if (useAltMethod) {

@@ -11,7 +11,7 @@ public class NativeApple : MonoBehaviour {
 	private static AndroidJavaObject curActivity = null;
 	private static AndroidJavaObject dialogHandler = null;
 	private static AndroidJavaObject progressHandler = null;
-	private static AndroidJavaObject sHandler = null;
+	private static AndroidJavaObject shareHandler = null;
 	private static string[] emptyString = new string[0];
 
 	private static bool isAndroidNativeInit = false;
@@ -39,7 +39,7 @@ public class NativeApple : MonoBehaviour {
 
 		if (!isAndroidNativeInit) AndroidNativeInit();
 		// The Java side receives the text, the app name and a chooser title, in that order.
-		sHandler.Call("shareText", new object[] { text, "Bounsy", "Share Invite Code"});
+		shareHandler.Call("shareText", new object[] { text, "Bounsy", "Share Invite Code"});
 	}
 	/// <summary>
 	/// Attaches the calling thread to the JVM before any Java call. The activity must expose
@@ -51,7 +51,7 @@ public class NativeApple : MonoBehaviour {
 		curActivity = jc.GetStatic<AndroidJavaObject> ("currentActivity");
 		dialogHandler = curActivity.Call<AndroidJavaObject> ("getDialog");
 		progressHandler = curActivity.Call<AndroidJavaObject>("getProgressDialog");
-		sHandler = curActivity.Call<AndroidJavaObject>("getShareIntent");
+		shareHandler = curActivity.Call<AndroidJavaObject>("getShareIntent");
 	}
 
 	public static void SetKeychainInviteCode (string inviteCode){
