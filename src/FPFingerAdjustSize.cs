@@ -16,8 +16,6 @@ public class FPFingerAdjustSize : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		
-		
-		
 		dpi = GetDeviceDPI();
 		
 		pixelSize = touchSizeInch * GetDeviceDPI();
